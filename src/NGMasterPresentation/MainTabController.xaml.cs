@@ -528,11 +528,11 @@ namespace NGMasterPresenation
                         // tab's grid. Every tab builder puts its content there.
                         if (((obj.Content as Grid).Children[0]).GetType().ToString().Equals("NGConfigTabContent.TabConfig"))
                         {
-                            ((((obj.Content as Grid).Children[0]) as TabConfig).SaveNameAndNotes());
-                            ((((obj.Content as Grid).Children[0]) as TabConfig).UpdateConfigurationTabHeader());
+                            (((obj.Content as Grid).Children[0]) as TabConfig).SaveNameAndNotes();
+                            (((obj.Content as Grid).Children[0]) as TabConfig).UpdateConfigurationTabHeader();
                             if (this.CloseConfigurationTab(((obj.Content as Grid).Children[0]) as TabConfig, msgType))
                             {
-                                ((((obj.Content as Grid).Children[0]) as TabConfig).CheckDefaultforDLParsing());
+                                (((obj.Content as Grid).Children[0]) as TabConfig).CheckDefaultforDLParsing();
                                 this.RemoveTabItem(StartItem);
                             }
                             else
@@ -663,7 +663,7 @@ namespace NGMasterPresenation
                         }
                         else if (((obj.Content as Grid).Children[0]).GetType().ToString().Equals("NGStatisticsView.StatisticsMasterView"))
                         {
-                            ((((obj.Content as Grid).Children[0]) as StatisticsMasterView).UpdateStatScannerObject());
+                            (((obj.Content as Grid).Children[0]) as StatisticsMasterView).UpdateStatScannerObject();
                             (((obj.Content as Grid).Children[0]) as StatisticsMasterView).StopListner();
                             if (!((((obj.Content as Grid).Children[0]) as StatisticsMasterView).StatSC.IsSavedToPC))
                             {
@@ -908,11 +908,11 @@ namespace NGMasterPresenation
                     {
                         if (((((currentItem as NGCustomCloseTabPage).Content) as Grid).Children[0]).GetType().ToString().Equals("NGConfigTabContent.TabConfig"))
                         {
-                            ((((((currentItem as NGCustomCloseTabPage).Content) as Grid).Children[0]) as TabConfig).SaveNameAndNotes());
-                            ((((((currentItem as NGCustomCloseTabPage).Content) as Grid).Children[0]) as TabConfig).UpdateConfigurationTabHeader());
+                            (((((currentItem as NGCustomCloseTabPage).Content) as Grid).Children[0]) as TabConfig).SaveNameAndNotes();
+                            (((((currentItem as NGCustomCloseTabPage).Content) as Grid).Children[0]) as TabConfig).UpdateConfigurationTabHeader();
                             if (this.CloseConfigurationTab(((((currentItem as NGCustomCloseTabPage).Content) as Grid).Children[0]) as TabConfig, GlobalEnumerations.MessageDialogType.CONFIRM_TAB_CLOSE))
                             {
-                                ((((((currentItem as NGCustomCloseTabPage).Content) as Grid).Children[0]) as TabConfig).CheckDefaultforDLParsing());
+                                (((((currentItem as NGCustomCloseTabPage).Content) as Grid).Children[0]) as TabConfig).CheckDefaultforDLParsing();
                                 ucNGCustomTabControl.Items.Remove(currentItem);
                                 ucNGCustomTabControl.SelectedIndex = 0;
                                 TabMenuItemListView.Items.RemoveAt(counter);
@@ -951,7 +951,7 @@ namespace NGMasterPresenation
                                 // When discovery is idle its handlers are removed before the tab
                                 // closes.
                                 allClosed = true;
-                                ((((((currentItem as NGCustomCloseTabPage).Content) as Grid).Children[0]) as DiscoveredScannerList).RemoveDSLHandlers());
+                                (((((currentItem as NGCustomCloseTabPage).Content) as Grid).Children[0]) as DiscoveredScannerList).RemoveDSLHandlers();
                             }
 
                             if (allClosed == true)
@@ -1127,7 +1127,7 @@ namespace NGMasterPresenation
                         }
                         else if (((((currentItem as NGCustomCloseTabPage).Content) as Grid).Children[0]).GetType().ToString().Equals("NGStatisticsView.StatisticsMasterView"))
                         {
-                            ((((((currentItem as NGCustomCloseTabPage).Content) as Grid).Children[0]) as StatisticsMasterView).UpdateStatScannerObject());
+                            (((((currentItem as NGCustomCloseTabPage).Content) as Grid).Children[0]) as StatisticsMasterView).UpdateStatScannerObject();
                             (((((currentItem as NGCustomCloseTabPage).Content) as Grid).Children[0]) as StatisticsMasterView).StopListner();
                             if (!((((((currentItem as NGCustomCloseTabPage).Content) as Grid).Children[0]) as StatisticsMasterView).StatSC.IsSavedToPC))
                             {

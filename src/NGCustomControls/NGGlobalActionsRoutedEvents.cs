@@ -1,0 +1,23 @@
+using System.Windows;
+using NGSolutionGlobals;
+
+namespace NGCustomControls
+{
+    /// <summary>
+    /// The routed event by which the program's controls ask for a global action.
+    /// </summary>
+    public static class NGGlobalActionsRoutedEvents
+    {
+        public static readonly RoutedEvent NGActionRoutedEvent = EventManager.RegisterRoutedEvent(
+            "NGAction", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(NGGlobalActionsRoutedEvents));
+    }
+
+    public class NGGlobalActionsRoutedEventArgs : RoutedEventArgs
+    {
+        public GlobalEnumerations.GlobalActions ConfigMenuAction { get; set; }
+        /// <summary>
+        /// The action's data: a FileItem for the recent files, an RSMScanner for a discovered scanner.
+        /// </summary>
+        public object DataObject { get; set; }
+    }
+}

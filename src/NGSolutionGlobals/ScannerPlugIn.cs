@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+
+namespace NGSolutionGlobals
+{
+    /// <summary>
+    /// A plugin: what the program knows of one scanner model and its firmware.
+    /// </summary>
+    public class ScannerPlugIn
+    {
+        public ScannerPlugIn()
+        {
+            this.ScannerPlugInVersionList = new Dictionary<string, ScannerPlugInVersion>();
+        }
+
+        public string Model { get; set; }
+        public string Family { get; set; }
+        public string FullNameEx { get; set; }
+        public string Firmware { get; set; }
+        public bool IsAvailable { get; set; }
+        public GlobalEnumerations.ScannerPluginStatuses Status { get; set; }
+        public bool IsFirmwareDownloadSupported { get; set; }
+        /// <summary>
+        /// The firmware versions the plugin carries, keyed by firmware.
+        /// </summary>
+        public Dictionary<string, ScannerPlugInVersion> ScannerPlugInVersionList { get; private set; }
+    }
+
+    public class ScannerPlugInVersion
+    {
+        public string Firmware { get; set; }
+        public GlobalEnumerations.FirmwareDownloadCapabilities FirmwareDownloadCapability { get; set; }
+    }
+}
