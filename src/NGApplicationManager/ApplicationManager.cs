@@ -187,16 +187,6 @@ namespace NGApplicationManager
         {
             throw new NotImplementedException();
         }
-
-        public GlobalEnumerations.IOReturnCodes ShowPluginList()
-        {
-            throw new NotImplementedException();
-        }
-
-        public void RestartForAppComponentUpgrade()
-        {
-            throw new NotImplementedException();
-        }
         #endregion
     }
 }
