@@ -1,4 +1,9 @@
 using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
 using NGSolutionGlobals;
 
 namespace NGApplicationManager
@@ -10,20 +15,87 @@ namespace NGApplicationManager
     {
         #region Methods
         /// <summary>
-        /// Writes the list of supported models from the plugins and opens it.
+        /// Writes the list of supported models from the plugins to UserDataPath\SupportedModels.txt,
+        /// one plugin a line: model, full name and firmware separated by tabs, and opens it.
         /// </summary>
         public GlobalEnumerations.IOReturnCodes ShowPluginList()
         {
-            throw new NotImplementedException();
+            try
+            {
+                StringBuilder list = new StringBuilder();
+                foreach (ScannerPlugIn plugin in this.GetPlugins())
+                {
+                    list.AppendLine(plugin.Model + "\t" + plugin.FullNameEx + "\t" + plugin.Firmware);
+                }
+                string file = Path.Combine(Paths.UserDataPath, "SupportedModels.txt");
+                File.WriteAllText(file, list.ToString());
+                this.OpenWithViewer(file);
+                return GlobalEnumerations.IOReturnCodes.SUCCESS;
+            }
+            catch (Exception)
+            {
+                return GlobalEnumerations.IOReturnCodes.FAILED;
+            }
         }
 
         /// <summary>
-        /// Puts the downloaded updates in place and starts the program again; the caller then
+        /// Opens a file with the system's viewer for its type.
+        /// </summary>
+        public void OpenWithViewer(string file)
+        {
+            Process.Start(new ProcessStartInfo(file) { UseShellExecute = true });
+        }
+
+        /// <summary>
+        /// Where the update check looks (appconfig.xml /appconfig/settings/update/address) and what is
+        /// installed: the program's version under its assembly name, each plugin model's highest firmware under the model.
+        /// </summary>
+        public CheckForUpdatesInfo GetCheckForUpdatesInfo()
+        {
+            CheckForUpdatesInfo info = new CheckForUpdatesInfo();
+            info.UpdateAddress = this.Resources.GetSettingNode("/appconfig/settings/update/address");
+            AssemblyName program = Assembly.GetEntryAssembly().GetName();
+            info.InstalledVersions[program.Name] = program.Version.ToString();
+            foreach (ScannerPlugIn plugin in this.GetPlugins().OrderBy(p => ToVersion(p.Firmware)))
+            {
+                info.InstalledVersions[plugin.Model] = plugin.Firmware;
+            }
+            return info;
+        }
+
+        /// <summary>
+        /// Puts the downloaded updates in place, UpdatesPath\plugin\ into the plugins folder and
+        /// UpdatesPath\program\ beside the executable, and starts the program again; the caller then
         /// closes the application.
         /// </summary>
         public void RestartForAppComponentUpgrade()
         {
-            throw new NotImplementedException();
+            string program = Assembly.GetEntryAssembly().Location;
+            this.PutInPlace(Path.Combine(Paths.UpdatesPath, "plugin"), Paths.PluginsPath);
+            this.PutInPlace(Path.Combine(Paths.UpdatesPath, "program"), Path.GetDirectoryName(program));
+            Process.Start(program);
+        }
+
+        /// <summary>
+        /// Moves every file of folder into target. A replaced file is renamed to *.old first, since the
+        /// running program's own files cannot be overwritten, only renamed.
+        /// </summary>
+        private void PutInPlace(string folder, string target)
+        {
+            if (!Directory.Exists(folder))
+            {
+                return;
+            }
+            foreach (string file in Directory.GetFiles(folder))
+            {
+                string destination = Path.Combine(target, Path.GetFileName(file));
+                File.Delete(destination + ".old");
+                if (File.Exists(destination))
+                {
+                    File.Move(destination, destination + ".old");
+                }
+                File.Move(file, destination);
+            }
         }
         #endregion
     }

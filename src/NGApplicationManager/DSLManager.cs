@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Threading;
+using NGScannerCommunication;
 using NGSolutionGlobals;
 
 namespace NGApplicationManager
@@ -10,6 +12,14 @@ namespace NGApplicationManager
     /// </summary>
     public class DSLManager
     {
+        #region Local Variables
+        private readonly object _Lock = new object();
+        private List<RSMScanner> _DiscoveredScanners = new List<RSMScanner>();
+        private bool _Busy;
+        private bool _AbortRequested;
+        private bool _Exiting;
+        #endregion
+
         #region Events
         /// <summary>
         /// Raised, possibly off the UI thread, when a discovery has finished.
@@ -27,20 +37,34 @@ namespace NGApplicationManager
         /// </summary>
         public List<RSMScanner> DiscoveredScanners
         {
-            get { throw new NotImplementedException(); }
+            get { return this._DiscoveredScanners; }
         }
 
         /// <summary>
-        /// Starts a discovery in the background.
+        /// Starts a discovery in the background, unless one is running.
         /// </summary>
         public void StartDiscovery()
         {
-            throw new NotImplementedException();
+            lock (this._Lock)
+            {
+                if (this._Busy)
+                {
+                    return;
+                }
+                this._Busy = true;
+                this._AbortRequested = false;
+                this._Exiting = false;
+            }
+            RSMControl control = ApplicationManager.GetManager().RSMControl;
+            new Thread(() => this.Discover(control)) { IsBackground = true }.Start();
         }
 
         public bool IsBusy()
         {
-            throw new NotImplementedException();
+            lock (this._Lock)
+            {
+                return this._Busy;
+            }
         }
 
         /// <summary>
@@ -49,12 +73,50 @@ namespace NGApplicationManager
         /// </summary>
         public bool Abort(bool exitingApplication)
         {
-            throw new NotImplementedException();
+            lock (this._Lock)
+            {
+                if (!this._Busy)
+                {
+                    return true;
+                }
+                this._AbortRequested = true;
+                this._Exiting = exitingApplication;
+                return false;
+            }
         }
 
         public void CloseDSL()
         {
-            throw new NotImplementedException();
+            this._DiscoveredScanners = new List<RSMScanner>();
+        }
+
+        /// <summary>
+        /// The discovery itself: its result is dropped when an abort was asked for meanwhile.
+        /// </summary>
+        private void Discover(RSMControl control)
+        {
+            List<RSMScanner> scanners;
+            control.GetLocalScanners(out scanners);
+            bool aborted;
+            bool exiting;
+            lock (this._Lock)
+            {
+                aborted = this._AbortRequested;
+                exiting = this._Exiting;
+                if (!aborted)
+                {
+                    this._DiscoveredScanners = scanners ?? new List<RSMScanner>();
+                }
+                this._Busy = false;
+            }
+            if (!aborted && this.DiscoveryCompleted != null)
+            {
+                this.DiscoveryCompleted(this, EventArgs.Empty);
+            }
+            else if (aborted && exiting && this.RaiseExitApp != null)
+            {
+                this.RaiseExitApp(this, EventArgs.Empty);
+            }
         }
         #endregion
     }

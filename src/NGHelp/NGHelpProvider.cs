@@ -1,4 +1,7 @@
-using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using NGApplicationManager;
 
 namespace NGHelp
 {
@@ -13,30 +16,73 @@ namespace NGHelp
     }
 
     /// <summary>
-    /// Opens the help page of the current tab. Keeps one help screen per tab, indexed like the tabs.
+    /// Opens the help page of the current tab. Keeps one help screen per tab, indexed like the tabs:
+    /// index 0 is the Start tab, and a tab that registered no screen holds null. The pages are in
+    /// Paths.DataPath\help: one "STATE.html" per HelpScreenState (e.g. CONFIG_VIEW.html) and the
+    /// main page index.html.
     /// </summary>
     public static class NGHelpProvider
     {
-        public static int CurrentTab { get; set; }
+        #region Local Variables
+        private static List<HelpScreenState?> _Screens = new List<HelpScreenState?>() { null };
+        #endregion
 
+        #region Properties
+        /// <summary>
+        /// Index of the selected tab.
+        /// </summary>
+        public static int CurrentTab { get; set; }
+        #endregion
+
+        #region Methods
+        /// <summary>
+        /// Registers the screen of the tab at tabIndex; tabs before it that registered none hold null.
+        /// </summary>
         public static void AddTabScreen(int tabIndex, HelpScreenState state)
         {
-            throw new NotImplementedException();
+            while (_Screens.Count < tabIndex)
+            {
+                _Screens.Add(null);
+            }
+            _Screens.Insert(tabIndex, state);
         }
 
+        /// <summary>
+        /// Removes the entry of a closed tab; an index the list does not hold is ignored.
+        /// </summary>
         public static void RemoveTabScreen(int tabIndex)
         {
-            throw new NotImplementedException();
+            if (tabIndex > 0 && tabIndex < _Screens.Count)
+            {
+                _Screens.RemoveAt(tabIndex);
+            }
         }
 
+        /// <summary>
+        /// Opens the page of the current tab's screen, or the main page when it has none.
+        /// </summary>
         public static void ShowCurrentScreenHelp()
         {
-            throw new NotImplementedException();
+            HelpScreenState? state = null;
+            if (CurrentTab > 0 && CurrentTab < _Screens.Count)
+            {
+                state = _Screens[CurrentTab];
+            }
+            ShowPage(state.HasValue ? state.Value + ".html" : "index.html");
         }
 
         public static void ShowMainHelpAbout()
         {
-            throw new NotImplementedException();
+            ShowPage("index.html");
         }
+
+        /// <summary>
+        /// Opens a page of the help folder with the system's viewer.
+        /// </summary>
+        private static void ShowPage(string page)
+        {
+            Process.Start(new ProcessStartInfo(Path.Combine(Paths.DataPath, "help", page)) { UseShellExecute = true });
+        }
+        #endregion
     }
 }

@@ -634,6 +634,7 @@ namespace NGMasterPresenation
                                                 TabMenuItemListView.Items.RemoveAt(StartItem);
                                                 TabCount--;
                                                 NGHelpProvider.RemoveTabScreen(StartItem);
+                                                continue;
                                             }
                                             else { continue; }
                                         }
@@ -645,6 +646,7 @@ namespace NGMasterPresenation
                                             TabMenuItemListView.Items.RemoveAt(StartItem);
                                             TabCount--;
                                             NGHelpProvider.RemoveTabScreen(StartItem);
+                                            continue;
                                         }
                                         else
                                         { return false; }
@@ -2881,32 +2883,30 @@ namespace NGMasterPresenation
                                     {
                                         ApplicationManager appManager = ApplicationManager.GetManager();
                                         NGSolutionGlobals.Scanner tempScnner = null;
-                                        // The multicode checks below use the first scanner in the
-                                        // list, not the one chosen in the dialog.
-                                        tempScnner = appManager.GetScanner(TempScannerList[0]);
+                                        tempScnner = appManager.GetScanner(TempScanner);
                                         if (tempScnner != null && IsMulticodeSupported(tempScnner))
                                         {
-                                            if (appMgr.CompareFirmware(TempScannerList[0].Firmware, TempScannerList[0].LatestPlugIn.Firmware)
+                                            if (appMgr.CompareFirmware(TempScanner.Firmware, TempScanner.LatestPlugIn.Firmware)
                                                     == NGSolutionGlobals.GlobalEnumerations.FirmwareCompareReturnCodes.MAJOR_MISMATCH)
                                             {
                                                 if (IsMulticodeProgrammed(tempScnner))
                                                 {
                                                     Dictionary<GlobalEnumerations.IncompatibleMDFInfo, string> IncompMdfData = new Dictionary<GlobalEnumerations.IncompatibleMDFInfo, string>();
                                                     IncompMdfData.Add(GlobalEnumerations.IncompatibleMDFInfo.INCOMP_PLUGIN_MODEL, tempScnner.Plugin.FullNameEx);
-                                                    IncompMdfData.Add(GlobalEnumerations.IncompatibleMDFInfo.SCANNER_MODEL, TempScannerList[0].Model);
-                                                    IncompMdfData.Add(GlobalEnumerations.IncompatibleMDFInfo.SCANNER_FIRMWARE, TempScannerList[0].Firmware);
+                                                    IncompMdfData.Add(GlobalEnumerations.IncompatibleMDFInfo.SCANNER_MODEL, TempScanner.Model);
+                                                    IncompMdfData.Add(GlobalEnumerations.IncompatibleMDFInfo.SCANNER_FIRMWARE, TempScanner.Firmware);
                                                     ShowMulticodeIncompatibilityDialogConnScanner(IncompMdfData);
                                                     return;
                                                 }
                                             }
-                                            else if (appMgr.CompareFirmware(TempScannerList[0].Firmware, TempScannerList[0].LatestPlugIn.Firmware)
+                                            else if (appMgr.CompareFirmware(TempScanner.Firmware, TempScanner.LatestPlugIn.Firmware)
                                                     == NGSolutionGlobals.GlobalEnumerations.FirmwareCompareReturnCodes.MINOR_MISMATCH)
                                             {
                                                 if (IsMulticodeProgrammed(tempScnner))
                                                 {
-                                                    if (ShowCompatibleWarningMDF(TempScannerList[0]) == GlobalEnumerations.MessageActionType.YES)
+                                                    if (ShowCompatibleWarningMDF(TempScanner) == GlobalEnumerations.MessageActionType.YES)
                                                     {
-                                                        this.GetRSMScanner(TempScannerList[0], TempScannerListBT);
+                                                        this.GetRSMScanner(TempScanner, TempScannerListBT);
                                                         return;
                                                     }
                                                     else
@@ -2916,9 +2916,9 @@ namespace NGMasterPresenation
                                                 }
                                                 else
                                                 {
-                                                    if (ShowCompatiblePluginAvailable(TempScannerList[0]) == GlobalEnumerations.MessageActionType.YES)
+                                                    if (ShowCompatiblePluginAvailable(TempScanner) == GlobalEnumerations.MessageActionType.YES)
                                                     {
-                                                        this.GetRSMScanner(TempScannerList[0], TempScannerListBT);
+                                                        this.GetRSMScanner(TempScanner, TempScannerListBT);
                                                         return;
                                                     }
                                                     else
@@ -2928,7 +2928,7 @@ namespace NGMasterPresenation
                                                 }
                                             }
                                         }
-                                        if (ShowCompatiblePluginAvailable(TempScannerList[0]) == GlobalEnumerations.MessageActionType.YES)
+                                        if (ShowCompatiblePluginAvailable(TempScanner) == GlobalEnumerations.MessageActionType.YES)
                                         {
                                             this.GetRSMScanner(TempScanner, TempScannerListBT);
                                         }

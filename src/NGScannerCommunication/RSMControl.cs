@@ -1,20 +1,34 @@
 using System;
 using System.Collections.Generic;
 using NGSolutionGlobals;
+using ScannerDriver;
 
 namespace NGScannerCommunication
 {
     /// <summary>
     /// The program's side of the scanner driver: every call that touches a connected scanner goes
-    /// through here.
+    /// through here. The driver lists USB and paired Bluetooth scanners; the RS232 scanner is read
+    /// with GetSPCIScanner, and an unpaired Bluetooth scanner is reached by PairBTScanner.
     /// </summary>
     public class RSMControl
     {
+        #region Local Variables
+        private readonly DeviceDriver _Driver;
+        #endregion
+
+        #region Properties
+        /// <summary>
+        /// Sets a scanner's PlugIn and LatestPlugIn from the installed plugins, which this assembly
+        /// cannot see; ApplicationManager sets it.
+        /// </summary>
+        public Action<RSMScanner> PlugInResolver { get; set; }
+        #endregion
+
         #region Methods
         /// <param name="devicesFile">The driver's devices file (appconfig.xml names it).</param>
         public RSMControl(string devicesFile)
         {
-            throw new NotImplementedException();
+            this._Driver = new DeviceDriver(devicesFile);
         }
 
         /// <summary>
@@ -23,7 +37,10 @@ namespace NGScannerCommunication
         /// </summary>
         public RSMStatus GetLocalScanners(out List<RSMScanner> scanners)
         {
-            throw new NotImplementedException();
+            List<Device> devices = this._Driver.Discover();
+            scanners = devices == null ? null :
+                devices.FindAll(d => d.Interface != "RS232" && d.Interface != "BTUnpaired").ConvertAll(this.ToRSMScanner);
+            return devices == null ? RSMStatus.DRIVER_UNAVAILABLE : RSMStatus.OK;
         }
 
         /// <summary>
@@ -31,7 +48,12 @@ namespace NGScannerCommunication
         /// </summary>
         public void UnpairBTScanner(int scannerId)
         {
-            throw new NotImplementedException();
+            Device device;
+            if (this.Find(d => d.Id == scannerId, out device) == RSMStatus.OK)
+            {
+                device.Interface = "BTUnpaired";
+                this._Driver.Write(device);
+            }
         }
 
         /// <summary>
@@ -40,7 +62,10 @@ namespace NGScannerCommunication
         /// </summary>
         public RSMStatus GetConfiguration(RSMScanner scanner, out Scanner configuration)
         {
-            throw new NotImplementedException();
+            Device device;
+            RSMStatus status = this.Find(d => d.Id == scanner.Id, out device);
+            configuration = status == RSMStatus.OK ? this.ReadConfiguration(device, new Scanner()) : null;
+            return status;
         }
 
         /// <summary>
@@ -48,7 +73,19 @@ namespace NGScannerCommunication
         /// </summary>
         public RSMStatus SetConfiguration(RSMScanner scanner, Scanner configuration)
         {
-            throw new NotImplementedException();
+            Device device;
+            RSMStatus status = this.Find(d => d.Id == scanner.Id, out device);
+            if (status == RSMStatus.OK)
+            {
+                device.ConfigName = configuration.ConfigName;
+                device.Parameters.Clear();
+                foreach (KeyValuePair<string, ScannerParameter> parameter in configuration.RawParameterDictionary)
+                {
+                    device.Parameters[parameter.Key] = parameter.Value.CurrentValue.Value;
+                }
+                this._Driver.Write(device);
+            }
+            return status;
         }
 
         /// <summary>
@@ -56,7 +93,20 @@ namespace NGScannerCommunication
         /// </summary>
         public RSMStatus GetStatistics(RSMScanner scanner, StatScanner stats)
         {
-            throw new NotImplementedException();
+            Device device;
+            RSMStatus status = this.Find(d => d.Id == scanner.Id, out device);
+            if (status == RSMStatus.OK)
+            {
+                stats.Scanner = scanner;
+                stats.Model = device.Model;
+                stats.SerialNumber = device.SerialNumber;
+                stats.Statistics.Clear();
+                foreach (KeyValuePair<string, string> statistic in device.Statistics)
+                {
+                    stats.Statistics[statistic.Key] = statistic.Value;
+                }
+            }
+            return status;
         }
 
         /// <summary>
@@ -64,7 +114,15 @@ namespace NGScannerCommunication
         /// </summary>
         public RSMStatus ReadScanData(RSMScanner scanner, out List<string> data)
         {
-            throw new NotImplementedException();
+            Device device;
+            RSMStatus status = this.Find(d => d.Id == scanner.Id, out device);
+            data = status == RSMStatus.OK ? new List<string>(device.ScanData) : null;
+            if (status == RSMStatus.OK)
+            {
+                device.ScanData.Clear();
+                this._Driver.Write(device);
+            }
+            return status;
         }
 
         /// <summary>
@@ -72,7 +130,14 @@ namespace NGScannerCommunication
         /// </summary>
         public RSMStatus DownloadFirmware(RSMScanner scanner, string firmware)
         {
-            throw new NotImplementedException();
+            Device device;
+            RSMStatus status = this.Find(d => d.Id == scanner.Id, out device);
+            if (status == RSMStatus.OK)
+            {
+                device.Firmware = firmware;
+                this._Driver.Write(device);
+            }
+            return status;
         }
 
         /// <summary>
@@ -81,20 +146,84 @@ namespace NGScannerCommunication
         /// </summary>
         public RSMStatus PairBTScanner(out RSMScanner scanner)
         {
-            throw new NotImplementedException();
+            Device device;
+            RSMStatus status = this.Find(d => d.Interface == "BTUnpaired", out device);
+            scanner = null;
+            if (status == RSMStatus.OK)
+            {
+                device.Interface = "BTDirect";
+                this._Driver.Write(device);
+                scanner = this.ToRSMScanner(device);
+            }
+            return status;
         }
 
         /// <summary>
-        /// Reads the parameters of the scanner on the serial (RS232) port.
+        /// Reads the parameters of the scanner on the serial (RS232) port. The plugin is not set.
         /// </summary>
         public RSMStatus GetSPCIScanner(out SPCIScanner scanner)
         {
-            throw new NotImplementedException();
+            Device device;
+            RSMStatus status = this.Find(d => d.Interface == "RS232", out device);
+            scanner = status == RSMStatus.OK ? (SPCIScanner)this.ReadConfiguration(device, new SPCIScanner()) : null;
+            return status;
         }
 
         public RSMStatus SetScannerState(int scannerId, GlobalEnumerations.RSMScannerStates state)
         {
-            throw new NotImplementedException();
+            Device device;
+            RSMStatus status = this.Find(d => d.Id == scannerId, out device);
+            if (status == RSMStatus.OK)
+            {
+                device.State = state.ToString();
+                this._Driver.Write(device);
+            }
+            return status;
+        }
+
+        /// <summary>
+        /// The first device that matches, with DRIVER_UNAVAILABLE or SCANNER_NOT_FOUND when there is none.
+        /// </summary>
+        private RSMStatus Find(Predicate<Device> match, out Device device)
+        {
+            List<Device> devices = this._Driver.GetDevices();
+            device = devices == null ? null : devices.Find(match);
+            return devices == null ? RSMStatus.DRIVER_UNAVAILABLE : device == null ? RSMStatus.SCANNER_NOT_FOUND : RSMStatus.OK;
+        }
+
+        private RSMScanner ToRSMScanner(Device device)
+        {
+            RSMScanner scanner = new RSMScanner();
+            scanner.Id = device.Id;
+            scanner.ParentScannerID = device.ParentId;
+            // The Bluetooth interfaces are named after the states without their "bs".
+            scanner.BluetoothState = device.Interface.StartsWith("BT") ?
+                (RSMScannerBluetoothInterfaceStates)Enum.Parse(typeof(RSMScannerBluetoothInterfaceStates), "bs" + device.Interface) :
+                RSMScannerBluetoothInterfaceStates.bsNotBluetooth;
+            scanner.Model = device.Model;
+            scanner.SerialNumber = device.SerialNumber;
+            scanner.Firmware = device.Firmware;
+            scanner.ConfigName = device.ConfigName;
+            scanner.IsBusy = device.State == "busy";
+            this.PlugInResolver(scanner);
+            return scanner;
+        }
+
+        private Scanner ReadConfiguration(Device device, Scanner configuration)
+        {
+            configuration.ConfigFileName = "";
+            configuration.ConfigName = device.ConfigName;
+            configuration.Model = device.Model;
+            configuration.Firmware = device.Firmware;
+            foreach (KeyValuePair<string, string> parameter in device.Parameters)
+            {
+                ScannerParameter scannerParameter = new ScannerParameter();
+                scannerParameter.Number = parameter.Key;
+                scannerParameter.CurrentValue = new ParameterValue();
+                scannerParameter.CurrentValue.Value = parameter.Value;
+                configuration.RawParameterDictionary[parameter.Key] = scannerParameter;
+            }
+            return configuration;
         }
         #endregion
     }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace NGSolutionGlobals
 {
     /// <summary>
@@ -57,9 +59,19 @@ namespace NGSolutionGlobals
     /// </summary>
     public class CheckForUpdatesInfo
     {
+        public CheckForUpdatesInfo()
+        {
+            this.InstalledVersions = new Dictionary<string, string>();
+        }
+
         /// <summary>
         /// Address of the update manifest.
         /// </summary>
         public string UpdateAddress { get; set; }
+
+        /// <summary>
+        /// Installed versions keyed by component name: the program's assembly name, each plugin's model.
+        /// </summary>
+        public Dictionary<string, string> InstalledVersions { get; private set; }
     }
 }

@@ -50,7 +50,12 @@ namespace NGSolutionGlobals
         public string SerialNumber { get; set; }
         public string Firmware { get; set; }
         /// <summary>
-        /// The plugin whose firmware is the scanner's; null when none is installed.
+        /// True while the scanner is busy with an operation of its own.
+        /// </summary>
+        public bool IsBusy { get; set; }
+        /// <summary>
+        /// The model's plugin whose firmware matches the scanner's (CompareFirmware MATCH); null
+        /// when none is installed.
         /// </summary>
         public ScannerPlugIn PlugIn { get; set; }
         /// <summary>

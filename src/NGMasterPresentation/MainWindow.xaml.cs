@@ -1,0 +1,108 @@
+using System.ComponentModel;
+using System.Windows;
+using NGApplicationManager;
+
+namespace NGMasterPresenation
+{
+    /// <summary>
+    /// The main window: holds MainTabController, answers its events, offers the staging package and
+    /// data formatting library commands that no Start tab action reaches, and starts the update check.
+    /// </summary>
+    public partial class MainWindow : Window
+    {
+        #region Local Variables
+        private MainTabController ucTabController = new MainTabController();
+        #endregion
+
+        #region Methods
+        public MainWindow()
+        {
+            InitializeComponent();
+            this.pnlMain.Children.Add(this.ucTabController);
+            this.Title = Properties.NGMasterPresentationRes.MainWindowTitle;
+            this.mnuStaging.Header = Properties.NGMasterPresentationRes.StagingPackages_Menu;
+            this.mnuNewStaging.Header = Properties.NGMasterPresentationRes.NewStagingPackage_Menu;
+            this.mnuOpenStaging.Header = Properties.NGMasterPresentationRes.OpenStagingPackage_Menu;
+            this.mnuImportStaging.Header = Properties.NGMasterPresentationRes.ImportStagingPackage_Menu;
+            this.mnuDataFormatting.Header = Properties.NGMasterPresentationRes.DataFormattingLibrary_Menu;
+            ApplicationManager.GetManager().MainWindowObject = this;
+
+            this.ucTabController.CloseApplicationCalled += new MainTabController.CloseApplicationCalledDelegate(this.Close);
+            this.ucTabController.FocusMainWindow += new MainTabController.FocusMainWindowDelegate(this.TabController_FocusMainWindow);
+            this.ucTabController.ThrowStatusMessage += new MainTabController.ThrowStatusMessageDelgate(this.TabController_ThrowStatusMessage);
+            this.ucTabController.ImportPluginFile += new MainTabController.ImportPluginFileDelgate(this.TabController_ImportPluginFile);
+            this.ucTabController.RestartUpdateCheck += new MainTabController.RestartUpdateCheckDelegate(this.TabController_RestartUpdateCheck);
+
+            this.ucTabController.SetC4UBinder(ApplicationManager.GetManager().GetCheckForUpdatesInfo());
+            if (ApplicationManager.GetManager().Resources.GetSettingNode("/appconfig/settings/preferences/preference[@name='AutoCheckForUpdates']") == "true")
+            {
+                this.TabController_RestartUpdateCheck();
+            }
+            else
+            {
+                this.ucTabController.AutoC4UDisabled();
+            }
+        }
+
+        /// <summary>
+        /// The window closes only when MainTabController agrees (it may ask to save open tabs).
+        /// </summary>
+        private void Window_Closing(object sender, CancelEventArgs e)
+        {
+            if (!this.ucTabController.CloseApplication())
+            {
+                e.Cancel = true;
+                return;
+            }
+            this.ucTabController.ReleasePluginConfigListeners();
+        }
+
+        private void TabController_FocusMainWindow()
+        {
+            if (this.WindowState == WindowState.Minimized)
+            {
+                this.WindowState = WindowState.Normal;
+            }
+            this.Activate();
+        }
+
+        private void TabController_ThrowStatusMessage(string message)
+        {
+            this.txtStatus.Text = message;
+        }
+
+        private void TabController_ImportPluginFile(string filename)
+        {
+            ApplicationManager.GetManager().ImportPluginFile(filename);
+        }
+
+        /// <summary>
+        /// Starts an update check that downloads what is newer.
+        /// </summary>
+        private void TabController_RestartUpdateCheck()
+        {
+            this.ucTabController.StartCheckForUpdates(ApplicationManager.GetManager().GetCheckForUpdatesInfo());
+        }
+
+        private void NewStaging_Click(object sender, RoutedEventArgs e)
+        {
+            this.ucTabController.CreateNewStagingFlashDrivePackage();
+        }
+
+        private void OpenStaging_Click(object sender, RoutedEventArgs e)
+        {
+            this.ucTabController.OpenStagingFlashDrivePackage();
+        }
+
+        private void ImportStaging_Click(object sender, RoutedEventArgs e)
+        {
+            this.ucTabController.ImportStagingFlashDrivePackage();
+        }
+
+        private void DataFormatting_Click(object sender, RoutedEventArgs e)
+        {
+            this.ucTabController.OpenDataFormattingLibrary();
+        }
+        #endregion
+    }
+}
