@@ -209,10 +209,8 @@ namespace NGApplicationManager
             configuration.IsMDFSupported = configuration.Plugin.IsMDFSupported;
             configuration.State = configuration.Plugin.IsAvailable ? GlobalEnumerations.ScannerObjectStates.INITIALIZED :
                 GlobalEnumerations.ScannerObjectStates.NO_PLUGIN;
-            // MATCH, MAJOR_MISMATCH and MINOR_MISMATCH line up with INSTALLED, MAJOR_MATCH and MINOR_MATCH.
             configuration.PluginState = configuration.Plugin.IsAvailable ?
-                (GlobalEnumerations.PluginStates)this.CompareFirmware(scanner.Firmware, configuration.Plugin.Firmware) :
-                GlobalEnumerations.PluginStates.NOT_INSTALLED;
+                this.GetPluginState(scanner.Firmware, configuration.Plugin.Firmware) : GlobalEnumerations.PluginStates.NOT_INSTALLED;
             foreach (ScannerParameter parameter in configuration.RawParameterDictionary.Values)
             {
                 ScannerParameter known;

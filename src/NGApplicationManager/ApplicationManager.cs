@@ -274,6 +274,17 @@ namespace NGApplicationManager
             return plugin;
         }
 
+        /// <summary>
+        /// INSTALLED, MINOR_MATCH or MAJOR_MATCH as CompareFirmware finds the two firmware strings.
+        /// </summary>
+        private GlobalEnumerations.PluginStates GetPluginState(string firmware, string pluginFirmware)
+        {
+            GlobalEnumerations.FirmwareCompareReturnCodes compare = this.CompareFirmware(firmware, pluginFirmware);
+            return compare == GlobalEnumerations.FirmwareCompareReturnCodes.MATCH ? GlobalEnumerations.PluginStates.INSTALLED
+                : compare == GlobalEnumerations.FirmwareCompareReturnCodes.MINOR_MISMATCH ? GlobalEnumerations.PluginStates.MINOR_MATCH
+                : GlobalEnumerations.PluginStates.MAJOR_MATCH;
+        }
+
         private static Version ToVersion(string firmware)
         {
             Version version;
@@ -350,10 +361,7 @@ namespace NGApplicationManager
                 scanner.Plugin = plugins.FirstOrDefault(p => this.CompareFirmware(scanner.Firmware, p.Firmware) == GlobalEnumerations.FirmwareCompareReturnCodes.MATCH)
                     ?? plugins.FirstOrDefault(p => this.CompareFirmware(scanner.Firmware, p.Firmware) == GlobalEnumerations.FirmwareCompareReturnCodes.MINOR_MISMATCH)
                     ?? plugins[0];
-                GlobalEnumerations.FirmwareCompareReturnCodes compare = this.CompareFirmware(scanner.Firmware, scanner.Plugin.Firmware);
-                scanner.PluginState = compare == GlobalEnumerations.FirmwareCompareReturnCodes.MATCH ? GlobalEnumerations.PluginStates.INSTALLED
-                    : compare == GlobalEnumerations.FirmwareCompareReturnCodes.MINOR_MISMATCH ? GlobalEnumerations.PluginStates.MINOR_MATCH
-                    : GlobalEnumerations.PluginStates.MAJOR_MATCH;
+                scanner.PluginState = this.GetPluginState(scanner.Firmware, scanner.Plugin.Firmware);
             }
             scanner.Family = scanner.Plugin.Family;
             scanner.IsMDFSupported = scanner.Plugin.IsMDFSupported;
@@ -578,6 +586,11 @@ namespace NGApplicationManager
             {
                 return false;
             }
+            catch (ArgumentException)
+            {
+                // A rule without a model or a configuration file.
+                return false;
+            }
         }
 
         /// <summary>
@@ -694,7 +707,7 @@ namespace NGApplicationManager
         /// <summary>
         /// Writes the rule library, in the given order.
         /// </summary>
-        public bool SaveADFRules(IEnumerable<ADFRule> rules)
+        private bool SaveADFRules(IEnumerable<ADFRule> rules)
         {
             XmlDocument doc = new XmlDocument();
             XmlElement root = AddElement(doc, "rules");

@@ -10,6 +10,18 @@ namespace NGCustomControls
     {
         public static readonly RoutedEvent NGActionRoutedEvent = EventManager.RegisterRoutedEvent(
             "NGAction", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(NGGlobalActionsRoutedEvents));
+
+        /// <summary>
+        /// Raises NGActionRoutedEvent from source, asking for action with its data.
+        /// </summary>
+        public static void RaiseAction(UIElement source, GlobalEnumerations.GlobalActions action, object data)
+        {
+            NGGlobalActionsRoutedEventArgs args = new NGGlobalActionsRoutedEventArgs();
+            args.RoutedEvent = NGActionRoutedEvent;
+            args.ConfigMenuAction = action;
+            args.DataObject = data;
+            source.RaiseEvent(args);
+        }
     }
 
     public class NGGlobalActionsRoutedEventArgs : RoutedEventArgs

@@ -75,22 +75,13 @@ namespace NGDiscoveredScannerListContent
             RSMScanner scanner = this.ScannerList.SelectedItem as RSMScanner;
             if (scanner != null)
             {
-                this.RaiseAction(GlobalEnumerations.GlobalActions.DISCOVERED_CONFIG, scanner);
+                NGGlobalActionsRoutedEvents.RaiseAction(this, GlobalEnumerations.GlobalActions.DISCOVERED_CONFIG, scanner);
             }
         }
 
         private void ReadRS232Button_Click(object sender, RoutedEventArgs e)
         {
-            this.RaiseAction(GlobalEnumerations.GlobalActions.DSL_GET_PARAMETERS, null);
-        }
-
-        private void RaiseAction(GlobalEnumerations.GlobalActions action, object data)
-        {
-            NGGlobalActionsRoutedEventArgs args = new NGGlobalActionsRoutedEventArgs();
-            args.RoutedEvent = NGGlobalActionsRoutedEvents.NGActionRoutedEvent;
-            args.ConfigMenuAction = action;
-            args.DataObject = data;
-            this.RaiseEvent(args);
+            NGGlobalActionsRoutedEvents.RaiseAction(this, GlobalEnumerations.GlobalActions.DSL_GET_PARAMETERS, null);
         }
         #endregion
     }

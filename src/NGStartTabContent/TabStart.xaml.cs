@@ -54,19 +54,10 @@ namespace NGStartTabContent
             }
         }
 
-        private void RaiseAction(GlobalEnumerations.GlobalActions action, object data)
-        {
-            NGGlobalActionsRoutedEventArgs args = new NGGlobalActionsRoutedEventArgs();
-            args.ConfigMenuAction = action;
-            args.DataObject = data;
-            args.RoutedEvent = NGGlobalActionsRoutedEvents.NGActionRoutedEvent;
-            this.RaiseEvent(args);
-        }
-
         private void Action_Click(object sender, RoutedEventArgs e)
         {
             Button button = e.OriginalSource as Button;
-            this.RaiseAction((GlobalEnumerations.GlobalActions)Enum.Parse(typeof(GlobalEnumerations.GlobalActions), (string)button.Tag), null);
+            NGGlobalActionsRoutedEvents.RaiseAction(this, (GlobalEnumerations.GlobalActions)Enum.Parse(typeof(GlobalEnumerations.GlobalActions), (string)button.Tag), null);
         }
 
         /// <summary>
@@ -88,7 +79,7 @@ namespace NGStartTabContent
                     action = GlobalEnumerations.GlobalActions.OPEN_RECENT_STAT;
                     break;
             }
-            this.RaiseAction(action, item);
+            NGGlobalActionsRoutedEvents.RaiseAction(this, action, item);
         }
         #endregion
     }
