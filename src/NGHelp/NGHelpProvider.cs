@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using NGApplicationManager;
 
@@ -81,7 +80,7 @@ namespace NGHelp
         /// </summary>
         private static void ShowPage(string page)
         {
-            Process.Start(new ProcessStartInfo(Path.Combine(Paths.DataPath, "help", page)) { UseShellExecute = true });
+            ApplicationManager.GetManager().OpenWithViewer(Path.Combine(Paths.DataPath, "help", page));
         }
         #endregion
     }

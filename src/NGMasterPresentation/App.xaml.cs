@@ -11,7 +11,11 @@ namespace NGMasterPresenation
         protected override void OnStartup(StartupEventArgs e)
         {
             base.OnStartup(e);
-            new MainWindow().Show();
+            // MainTabController makes dialog windows it never shows, so the program ends with the
+            // main window rather than with the last window.
+            this.ShutdownMode = ShutdownMode.OnMainWindowClose;
+            this.MainWindow = new MainWindow();
+            this.MainWindow.Show();
             foreach (string file in e.Args)
             {
                 NGApplicationManager.NGEvents.GetManager().OpenFile(file);
