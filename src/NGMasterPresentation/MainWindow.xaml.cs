@@ -1,4 +1,6 @@
 using System.ComponentModel;
+using System.IO;
+using System.Linq;
 using System.Windows;
 using NGApplicationManager;
 
@@ -34,7 +36,12 @@ namespace NGMasterPresenation
             this.ucTabController.RestartUpdateCheck += new MainTabController.RestartUpdateCheckDelegate(this.TabController_RestartUpdateCheck);
 
             this.ucTabController.SetC4UBinder(ApplicationManager.GetManager().GetCheckForUpdatesInfo());
-            if (ApplicationManager.GetManager().Resources.GetSettingNode("/appconfig/settings/preferences/preference[@name='AutoCheckForUpdates']") == "true")
+            // Updates downloaded before and not yet put in place wait for a restart.
+            if (Directory.GetDirectories(Paths.UpdatesPath).Any(folder => Directory.GetFiles(folder).Length > 0))
+            {
+                this.ucTabController.SetPendingUpdatesMessage();
+            }
+            else if (ApplicationManager.GetManager().Resources.GetSettingNode("/appconfig/settings/preferences/preference[@name='AutoCheckForUpdates']") == "true")
             {
                 this.TabController_RestartUpdateCheck();
             }
