@@ -48,12 +48,7 @@ namespace NGScannerCommunication
         /// </summary>
         public void UnpairBTScanner(int scannerId)
         {
-            Device device;
-            if (this.Find(d => d.Id == scannerId, out device) == RSMStatus.OK)
-            {
-                device.Interface = "BTUnpaired";
-                this._Driver.Write(device);
-            }
+            this.Change(scannerId, delegate(Device device) { device.Interface = "BTUnpaired"; });
         }
 
         /// <summary>
@@ -73,9 +68,7 @@ namespace NGScannerCommunication
         /// </summary>
         public RSMStatus SetConfiguration(RSMScanner scanner, Scanner configuration)
         {
-            Device device;
-            RSMStatus status = this.Find(d => d.Id == scanner.Id, out device);
-            if (status == RSMStatus.OK)
+            return this.Change(scanner.Id, delegate(Device device)
             {
                 device.ConfigName = configuration.ConfigName;
                 device.Parameters.Clear();
@@ -83,9 +76,7 @@ namespace NGScannerCommunication
                 {
                     device.Parameters[parameter.Key] = parameter.Value.CurrentValue.Value;
                 }
-                this._Driver.Write(device);
-            }
-            return status;
+            });
         }
 
         /// <summary>
@@ -130,14 +121,7 @@ namespace NGScannerCommunication
         /// </summary>
         public RSMStatus DownloadFirmware(RSMScanner scanner, string firmware)
         {
-            Device device;
-            RSMStatus status = this.Find(d => d.Id == scanner.Id, out device);
-            if (status == RSMStatus.OK)
-            {
-                device.Firmware = firmware;
-                this._Driver.Write(device);
-            }
-            return status;
+            return this.Change(scanner.Id, delegate(Device device) { device.Firmware = firmware; });
         }
 
         /// <summary>
@@ -171,14 +155,7 @@ namespace NGScannerCommunication
 
         public RSMStatus SetScannerState(int scannerId, GlobalEnumerations.RSMScannerStates state)
         {
-            Device device;
-            RSMStatus status = this.Find(d => d.Id == scannerId, out device);
-            if (status == RSMStatus.OK)
-            {
-                device.State = state.ToString();
-                this._Driver.Write(device);
-            }
-            return status;
+            return this.Change(scannerId, delegate(Device device) { device.State = state.ToString(); });
         }
 
         /// <summary>
@@ -189,6 +166,21 @@ namespace NGScannerCommunication
             List<Device> devices = this._Driver.GetDevices();
             device = devices == null ? null : devices.Find(match);
             return devices == null ? RSMStatus.DRIVER_UNAVAILABLE : device == null ? RSMStatus.SCANNER_NOT_FOUND : RSMStatus.OK;
+        }
+
+        /// <summary>
+        /// Applies change to the device with the scanner's id and writes it back to the driver.
+        /// </summary>
+        private RSMStatus Change(int scannerId, Action<Device> change)
+        {
+            Device device;
+            RSMStatus status = this.Find(d => d.Id == scannerId, out device);
+            if (status == RSMStatus.OK)
+            {
+                change(device);
+                this._Driver.Write(device);
+            }
+            return status;
         }
 
         private RSMScanner ToRSMScanner(Device device)
