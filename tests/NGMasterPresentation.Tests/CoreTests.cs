@@ -371,6 +371,9 @@ namespace NGMasterPresentation.Tests
 
                 package.Rules[0].ConfigurationFile = Path.Combine(folder.Path, "missing.pff");
                 Assert.False(manager.ExportSFDPackage(package, drive));
+                // The blank rule a new staging package starts with is refused, not thrown on.
+                package.Rules[0] = new SMSRule();
+                Assert.False(manager.ExportSFDPackage(package, drive));
             }
         }
         #endregion
