@@ -492,7 +492,6 @@ namespace NGApplicationManager
             }
             sc.Model = root.GetAttribute("model");
             sc.SerialNumber = root.GetAttribute("serial");
-            sc.FileName = file;
             sc.IsSavedToPC = true;
             this.AddToRecentFiles(file);
             return GlobalEnumerations.ScannerObjectStates.UNINITIALIZED;
@@ -513,7 +512,6 @@ namespace NGApplicationManager
             sc.IsSavedToPC = SaveXml(doc, file);
             if (sc.IsSavedToPC)
             {
-                sc.FileName = file;
                 this.AddToRecentFiles(file);
             }
             return sc.IsSavedToPC;

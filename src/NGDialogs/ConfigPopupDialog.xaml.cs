@@ -91,12 +91,18 @@ namespace NGDialogs
                     {
                         string file = (string)this.lstItems.SelectedValue;
                         this.Close();
-                        this.OpenSelectedStatistics?.Invoke(new List<string>() { file, Path.GetFileNameWithoutExtension(file), "" });
+                        if (this.OpenSelectedStatistics != null)
+                        {
+                            this.OpenSelectedStatistics(new List<string>() { file, Path.GetFileNameWithoutExtension(file), "" });
+                        }
                     });
                     this.AddButton(NGDialogsRes.OtherFolder, delegate
                     {
                         this.Close();
-                        this.OpenFolderBrowser?.Invoke();
+                        if (this.OpenFolderBrowser != null)
+                        {
+                            this.OpenFolderBrowser();
+                        }
                     });
                     break;
                 case GlobalEnumerations.LoadDialogType.DIALOGTYPE_IMPORT_FLASHDRIVE:
@@ -109,15 +115,18 @@ namespace NGDialogs
                     this.AddButton(NGDialogsRes.Open, delegate
                     {
                         string[] files = Directory.GetFiles((string)this.lstItems.SelectedValue, "*.adc");
-                        if (files.Length > 0)
+                        if (files.Length > 0 && this.OpenSelectedFlashDr != null)
                         {
-                            this.OpenSelectedFlashDr?.Invoke(files[0]);
+                            this.OpenSelectedFlashDr(files[0]);
                         }
                     });
                     this.AddButton(NGDialogsRes.Back, delegate
                     {
                         this.Close();
-                        this.BackSelectedFlashDr?.Invoke();
+                        if (this.BackSelectedFlashDr != null)
+                        {
+                            this.BackSelectedFlashDr();
+                        }
                     });
                     break;
                 case GlobalEnumerations.LoadDialogType.DIALOGTYPE_LOAD:

@@ -54,20 +54,24 @@ namespace NGDialogs
         {
             string key = type.ToString();
             object[] args = new object[] { data };
-            if (data is IncompatiblePluginDialogData plugin)
+            IncompatiblePluginDialogData plugin = data as IncompatiblePluginDialogData;
+            RSMScanner scanner = data as RSMScanner;
+            ScannerEx scannerEx = data as ScannerEx;
+            Dictionary<GlobalEnumerations.IncompatibleMDFInfo, string> mdfData = data as Dictionary<GlobalEnumerations.IncompatibleMDFInfo, string>;
+            if (plugin != null)
             {
                 key += plugin.ScannerModel == null ? "_CONFIG" : "";
                 args = new object[] { plugin.PluginFullNameEx, plugin.PluginFirmware, plugin.ScannerModel, plugin.ScannerFirmware };
             }
-            else if (data is RSMScanner scanner)
+            else if (scanner != null)
             {
                 args = new object[] { scanner.Model, scanner.SerialNumber, scanner.Firmware };
             }
-            else if (data is ScannerEx scannerEx)
+            else if (scannerEx != null)
             {
                 args = new object[] { scannerEx.Model, scannerEx.SerialNumber, scannerEx.Firmware };
             }
-            else if (data is Dictionary<GlobalEnumerations.IncompatibleMDFInfo, string> mdfData)
+            else if (mdfData != null)
             {
                 args = new object[Enum.GetValues(typeof(GlobalEnumerations.IncompatibleMDFInfo)).Length];
                 foreach (KeyValuePair<GlobalEnumerations.IncompatibleMDFInfo, string> pair in mdfData)

@@ -62,12 +62,20 @@ namespace NGHelp
         /// </summary>
         public static void ShowCurrentScreenHelp()
         {
+            ShowPage(CurrentScreenPage());
+        }
+
+        /// <summary>
+        /// The page of the current tab's screen, or the main page when it has none.
+        /// </summary>
+        public static string CurrentScreenPage()
+        {
             HelpScreenState? state = null;
             if (CurrentTab > 0 && CurrentTab < _Screens.Count)
             {
                 state = _Screens[CurrentTab];
             }
-            ShowPage(state.HasValue ? state.Value + ".html" : "index.html");
+            return state.HasValue ? state.Value + ".html" : "index.html";
         }
 
         public static void ShowMainHelpAbout()

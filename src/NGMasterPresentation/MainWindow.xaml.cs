@@ -31,7 +31,6 @@ namespace NGMasterPresenation
 
             this.ucTabController.CloseApplicationCalled += new MainTabController.CloseApplicationCalledDelegate(this.Close);
             this.ucTabController.FocusMainWindow += new MainTabController.FocusMainWindowDelegate(this.TabController_FocusMainWindow);
-            this.ucTabController.ThrowStatusMessage += new MainTabController.ThrowStatusMessageDelgate(this.TabController_ThrowStatusMessage);
             this.ucTabController.ImportPluginFile += new MainTabController.ImportPluginFileDelgate(this.TabController_ImportPluginFile);
             this.ucTabController.RestartUpdateCheck += new MainTabController.RestartUpdateCheckDelegate(this.TabController_RestartUpdateCheck);
 
@@ -71,11 +70,6 @@ namespace NGMasterPresenation
                 this.WindowState = WindowState.Normal;
             }
             this.Activate();
-        }
-
-        private void TabController_ThrowStatusMessage(string message)
-        {
-            this.txtStatus.Text = message;
         }
 
         private void TabController_ImportPluginFile(string filename)

@@ -232,7 +232,6 @@ namespace NGSolutionGlobals
 
         public enum RSMScannerStates
         {
-            ssAvailable,
             ssUserCancel
         }
 

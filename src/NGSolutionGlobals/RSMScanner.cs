@@ -7,8 +7,7 @@ namespace NGScannerCommunication
     {
         OK,
         DRIVER_UNAVAILABLE,
-        SCANNER_NOT_FOUND,
-        FAILED
+        SCANNER_NOT_FOUND
     }
 
     /// <summary>
@@ -42,7 +41,7 @@ namespace NGSolutionGlobals
         public int ParentScannerID { get; set; }
         public RSMScannerBluetoothInterfaceStates BluetoothState { get; set; }
         /// <summary>
-        /// The master through which a slave's configuration is read.
+        /// The Bluetooth master a slave was chosen through.
         /// </summary>
         public RSMScanner SecondaryScanner { get; set; }
         public string ConfigName { get; set; }
@@ -97,6 +96,5 @@ namespace NGSolutionGlobals
     /// </summary>
     public class SPCIScanner : Scanner
     {
-        public string Port { get; set; }
     }
 }

@@ -20,10 +20,6 @@ namespace NGSolutionGlobals
         public RSMScanner Scanner { get; set; }
         public bool IsSavedToPC { get; set; }
         /// <summary>
-        /// Full path of the statistics file; empty until saved.
-        /// </summary>
-        public string FileName { get; set; }
-        /// <summary>
         /// Counter name to value, e.g. "Decodes" to "1024".
         /// </summary>
         public Dictionary<string, string> Statistics { get; private set; }

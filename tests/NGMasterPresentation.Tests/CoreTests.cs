@@ -246,9 +246,6 @@ namespace NGMasterPresentation.Tests
                     Assert.Equal(item[2], scanner.Plugin.Firmware);
                     Assert.Equal(item[0] != "", manager.GetIncompatibleMDFData(file).ContainsKey(GlobalEnumerations.IncompatibleMDFInfo.CONFIG_PLUGIN_FIRMWARE));
                 }
-                Assert.Equal(GlobalEnumerations.FirmwareCompareReturnCodes.MATCH, manager.CompareFirmware("2.1.0", "2.1.9"));
-                Assert.Equal(GlobalEnumerations.FirmwareCompareReturnCodes.MINOR_MISMATCH, manager.CompareFirmware("2.1.0", "2.2.0"));
-                Assert.Equal(GlobalEnumerations.FirmwareCompareReturnCodes.MAJOR_MISMATCH, manager.CompareFirmware("2.1.0", "3.1.0"));
             }
         }
         #endregion

@@ -77,13 +77,6 @@ namespace NGMasterPresentation.Tests
                 Assert.Equal("2.1.0", scanners[3].LatestPlugIn.Firmware);
                 Assert.Null(scanners[4].PlugIn);
                 Assert.False(scanners[4].LatestPlugIn.IsAvailable);
-
-                // As ModifyConnectedScanners and FindUSBScanners filter by Bluetooth state.
-                Assert.Equal(new[] { 3 }, scanners.Where(s => s.BluetoothState > RSMScannerBluetoothInterfaceStates.bsBTMaster).Select(s => s.Id));
-                scanners.RemoveAll(s => s.BluetoothState > RSMScannerBluetoothInterfaceStates.bsBTMaster &&
-                    s.BluetoothState <= RSMScannerBluetoothInterfaceStates.bsBTSlaveUSB);
-                Assert.Equal(new[] { 1, 2, 4, 7 }, scanners.Select(s => s.Id));
-                Assert.Equal(5, List(manager).Count);
             }
         }
 

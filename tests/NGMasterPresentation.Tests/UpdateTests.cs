@@ -71,6 +71,7 @@ namespace NGMasterPresentation.Tests
                 Assert.True(restart.Wait(10000));
                 Assert.True(process.CanRestart);
                 Assert.Contains("2.2.0", File.ReadAllText(Path.Combine(Paths.UpdatesPath, "plugin", "GPI4600-2.2.0.xml")));
+                Assert.Contains("GPI4600 2.2.0  plugins/GPI4600-2.2.0.xml", File.ReadAllText(Path.Combine(Paths.UpdatesPath, "UpdateHistory.txt")));
             }
         }
 
@@ -100,19 +101,6 @@ namespace NGMasterPresentation.Tests
                 WaitIdle(process);
                 Assert.Equal(1, restartCheck);
                 Assert.True(process.CanRestart);
-            }
-        }
-
-        [Fact]
-        public void UpdateHistoryListsEachDownload()
-        {
-            using (TestFolder folder = new TestFolder())
-            {
-                CheckForUpdatesBackgroundProcess process = Start(folder, Manifest(folder), "<component name='GPI4600' version='2.2.0' type='plugin' file='plugins/GPI4600-2.2.0.xml' />");
-                Assert.False(process.ViewUpdateReport());
-                process.StartDownload();
-                WaitIdle(process);
-                Assert.Contains("GPI4600 2.2.0  plugins/GPI4600-2.2.0.xml", File.ReadAllText(Path.Combine(Paths.UpdatesPath, "UpdateHistory.txt")));
             }
         }
     }
