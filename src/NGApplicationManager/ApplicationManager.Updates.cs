@@ -13,6 +13,13 @@ namespace NGApplicationManager
     /// </summary>
     public partial class ApplicationManager
     {
+        #region Local Variables
+        /// <summary>
+        /// Set by RestartForAppComponentUpgrade until the close it waits on ends.
+        /// </summary>
+        private bool _RestartRequested;
+        #endregion
+
         #region Methods
         /// <summary>
         /// Writes the list of supported models from the plugins to UserDataPath\SupportedModels.txt,
@@ -64,16 +71,30 @@ namespace NGApplicationManager
         }
 
         /// <summary>
-        /// Puts the downloaded updates in place, UpdatesPath\plugin\ into the plugins folder and
-        /// UpdatesPath\program\ beside the executable, and starts the program again; the caller then
-        /// closes the application.
+        /// Asks for a restart with the downloaded updates; the caller then closes the application,
+        /// and EndApplicationClose does the restart once the application really closes.
         /// </summary>
         public void RestartForAppComponentUpgrade()
         {
-            string program = Assembly.GetEntryAssembly().Location;
-            this.PutInPlace(Path.Combine(Paths.UpdatesPath, "plugin"), Paths.PluginsPath);
-            this.PutInPlace(Path.Combine(Paths.UpdatesPath, "program"), Path.GetDirectoryName(program));
-            Process.Start(program);
+            this._RestartRequested = true;
+        }
+
+        /// <summary>
+        /// Called when a close of the application has ended, closed true when it closes. After an asked
+        /// restart, a close puts the downloaded updates in place, UpdatesPath\plugin\ into the plugins
+        /// folder and UpdatesPath\program\ beside the executable, and starts the program again; a
+        /// cancelled close leaves them waiting and forgets the restart.
+        /// </summary>
+        public void EndApplicationClose(bool closed)
+        {
+            if (closed && this._RestartRequested)
+            {
+                string program = Assembly.GetEntryAssembly().Location;
+                this.PutInPlace(Path.Combine(Paths.UpdatesPath, "plugin"), Paths.PluginsPath);
+                this.PutInPlace(Path.Combine(Paths.UpdatesPath, "program"), Path.GetDirectoryName(program));
+                Process.Start(program);
+            }
+            this._RestartRequested = false;
         }
 
         /// <summary>

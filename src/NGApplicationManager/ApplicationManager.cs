@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Xml;
 using NGSolutionGlobals;
 
@@ -28,6 +29,15 @@ namespace NGApplicationManager
         private static readonly Regex HexBytes = new Regex("^0x[0-9A-Fa-f]{2}( 0x[0-9A-Fa-f]{2})*$");
         private readonly AppResources _Resources = new AppResources();
         private readonly List<FileSystemWatcher> _Watchers = new List<FileSystemWatcher>();
+        /// <summary>
+        /// Where FileCorruptionErrorRaised is raised: the SynchronizationContext of the thread that
+        /// called InitPluginConfigListerners; null raises it on the watcher's thread.
+        /// </summary>
+        private SynchronizationContext _WatcherContext;
+        /// <summary>
+        /// Milliseconds a changed file that is not XML is given to be finished by its writer.
+        /// </summary>
+        private const int WriterPause = 500;
         #endregion
 
         #region Properties
@@ -54,7 +64,8 @@ namespace NGApplicationManager
 
         #region Events
         /// <summary>
-        /// Raised when a plugin or settings file the program watches is found unreadable.
+        /// Raised when a plugin or settings file the program watches is found unreadable, on the
+        /// thread that called InitPluginConfigListerners.
         /// </summary>
         public event EventHandler FileCorruptionErrorRaised;
         #endregion
@@ -72,11 +83,12 @@ namespace NGApplicationManager
         #region Watchers
         /// <summary>
         /// Watches the plugin files and appconfig.xml; FileCorruptionErrorRaised follows when one
-        /// of them is changed into something that is not XML.
+        /// of them is changed into something that is still not XML after WriterPause.
         /// </summary>
         public void InitPluginConfigListerners()
         {
             this.ReleasePluginConfigListeners();
+            this._WatcherContext = SynchronizationContext.Current;
             this.Watch(Paths.PluginsPath, "*.xml");
             this.Watch(Paths.DataPath, "appconfig.xml");
         }
@@ -101,20 +113,50 @@ namespace NGApplicationManager
 
         private void WatchedFileChanged(object sender, FileSystemEventArgs e)
         {
+            if (!IsNotXml(e.FullPath))
+            {
+                return;
+            }
+            // A file caught half-written is read again once its writer has had time to finish;
+            // nothing is raised once the watcher has been released meanwhile.
+            Thread.Sleep(WriterPause);
+            if (!IsNotXml(e.FullPath) || !this._Watchers.Contains((FileSystemWatcher)sender))
+            {
+                return;
+            }
+            if (this._WatcherContext == null)
+            {
+                this.RaiseFileCorruption(null);
+            }
+            else
+            {
+                this._WatcherContext.Post(this.RaiseFileCorruption, null);
+            }
+        }
+
+        private void RaiseFileCorruption(object state)
+        {
+            if (this.FileCorruptionErrorRaised != null)
+            {
+                this.FileCorruptionErrorRaised(this, EventArgs.Empty);
+            }
+        }
+
+        private static bool IsNotXml(string file)
+        {
             try
             {
-                new XmlDocument().Load(e.FullPath);
+                new XmlDocument().Load(file);
+                return false;
             }
             catch (XmlException)
             {
-                if (this.FileCorruptionErrorRaised != null)
-                {
-                    this.FileCorruptionErrorRaised(this, EventArgs.Empty);
-                }
+                return true;
             }
             catch (IOException)
             {
-                // Still being written: the next change event reads it again.
+                // Still being written, or gone: the next change event reads it again.
+                return false;
             }
         }
         #endregion
@@ -365,6 +407,9 @@ namespace NGApplicationManager
             }
             scanner.Family = scanner.Plugin.Family;
             scanner.IsMDFSupported = scanner.Plugin.IsMDFSupported;
+            // Every parameter is kept (a number given twice: its first value), so that a faulty
+            // configuration saved again loses none; the first fault found is answered.
+            GlobalEnumerations.ScannerObjectStates state = GlobalEnumerations.ScannerObjectStates.INITIALIZED;
             if (readParameters)
             {
                 foreach (XmlElement element in root.SelectNodes("parameter"))
@@ -372,16 +417,17 @@ namespace NGApplicationManager
                     string number = element.GetAttribute("number");
                     if (scanner.RawParameterDictionary.ContainsKey(number))
                     {
-                        return GlobalEnumerations.ScannerObjectStates.CORRUPTED;
+                        state = state == GlobalEnumerations.ScannerObjectStates.INITIALIZED ? GlobalEnumerations.ScannerObjectStates.CORRUPTED : state;
+                        continue;
                     }
-                    if (!HexBytes.IsMatch(element.GetAttribute("value")))
+                    if (!HexBytes.IsMatch(element.GetAttribute("value")) && state == GlobalEnumerations.ScannerObjectStates.INITIALIZED)
                     {
-                        return GlobalEnumerations.ScannerObjectStates.CONFIG_CORRUPT;
+                        state = GlobalEnumerations.ScannerObjectStates.CONFIG_CORRUPT;
                     }
                     scanner.RawParameterDictionary.Add(number, NewParameter(number, element.GetAttribute("name"), element.GetAttribute("value")));
                 }
             }
-            return GlobalEnumerations.ScannerObjectStates.INITIALIZED;
+            return state;
         }
 
         /// <summary>
@@ -679,7 +725,8 @@ namespace NGApplicationManager
         {
             XmlDocument doc = new XmlDocument();
             XmlElement root = AddElement(doc, rootName, "name", package.Name);
-            foreach (SMSRule rule in package.Rules)
+            // A rule with no model (a new package's empty rule) is not written.
+            foreach (SMSRule rule in package.Rules.Where(r => !string.IsNullOrEmpty(r.Model)))
             {
                 AddElement(root, "rule", "model", rule.Model, "firmware", rule.Firmware, "configuration", rule.ConfigurationFile);
             }

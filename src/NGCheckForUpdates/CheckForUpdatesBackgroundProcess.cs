@@ -23,7 +23,7 @@ namespace NGCheckForUpdates
     /// name is a key of CheckForUpdatesInfo.InstalledVersions (a plugin's model or the program's assembly
     /// name); a component whose version is higher than the installed one, or that is not installed, is
     /// an update. file is relative to the manifest's address; it is downloaded to UpdatesPath\type\,
-    /// type being "plugin" or "program" (see ApplicationManager.RestartForAppComponentUpgrade). Each
+    /// type being "plugin" or "program" (see ApplicationManager.EndApplicationClose). Each
     /// finished download adds a line "date  name version  file" to UpdatesPath\UpdateHistory.txt.
     /// </summary>
     public class CheckForUpdatesBackgroundProcess : INotifyPropertyChanged

@@ -32,7 +32,7 @@ namespace NGSolutionGlobals
         }
 
         /// <summary>
-        /// The root folders of the removable drives that are ready; null when there is none.
+        /// The root folders of the removable drives that are ready; empty when there is none.
         /// </summary>
         public static string[] getLogicalUsbDisks()
         {
@@ -44,7 +44,7 @@ namespace NGSolutionGlobals
                     drives.Add(drive.RootDirectory.FullName);
                 }
             }
-            return drives.Count > 0 ? drives.ToArray() : null;
+            return drives.ToArray();
         }
 
         /// <summary>

@@ -3,8 +3,8 @@ using System.Windows;
 namespace NGMasterPresenation
 {
     /// <summary>
-    /// The program's start: NGMasterPresentation.exe [file ...]. Opens the main window, then hands
-    /// each file of the command line to NGEvents, which opens it by its extension.
+    /// The program's start: NGMasterPresentation.exe [file ...]. Opens the main window, which hands
+    /// each file of the command line to NGEvents once MainTabController has loaded.
     /// </summary>
     public partial class App : Application
     {
@@ -14,12 +14,10 @@ namespace NGMasterPresenation
             // MainTabController makes dialog windows it never shows, so the program ends with the
             // main window rather than with the last window.
             this.ShutdownMode = ShutdownMode.OnMainWindowClose;
-            this.MainWindow = new MainWindow();
+            MainWindow window = new MainWindow();
+            window.OpenFilesWhenLoaded(e.Args);
+            this.MainWindow = window;
             this.MainWindow.Show();
-            foreach (string file in e.Args)
-            {
-                NGApplicationManager.NGEvents.GetManager().OpenFile(file);
-            }
         }
     }
 }

@@ -3308,7 +3308,7 @@ namespace NGMasterPresenation
 
         private void ModifyRuleLibrary()
         {
-            MessageBox.Show("ModifyLIb");
+            OpenDataFormattingLibrary();
         }
         /// <summary>
         /// A single directly paired Bluetooth scanner is handled first; otherwise the USB scanners
@@ -3778,9 +3778,17 @@ namespace NGMasterPresenation
             }
             return false;
         }
+        /// <summary>
+        /// Lets the user pick a plugin file and hands it on as a plugin file given to the program is.
+        /// </summary>
         public void ImportPlugin()
         {
-            MessageBox.Show("Import plugin");
+            Microsoft.Win32.OpenFileDialog dialog = new Microsoft.Win32.OpenFileDialog();
+            dialog.Filter = Properties.NGMasterPresentationRes.PluginFilter;
+            if (dialog.ShowDialog() == true && ImportPluginFile != null)
+            {
+                ImportPluginFile(dialog.FileName);
+            }
         }
 
         public void HelpStartTab()

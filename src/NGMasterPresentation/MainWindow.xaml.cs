@@ -3,12 +3,14 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using NGApplicationManager;
+using NGSolutionGlobals;
 
 namespace NGMasterPresenation
 {
     /// <summary>
     /// The main window: holds MainTabController, answers its events, offers the staging package and
-    /// data formatting library commands that no Start tab action reaches, and starts the update check.
+    /// data formatting library commands that no Start tab action reaches and help for the selected
+    /// tab, and starts the update check.
     /// </summary>
     public partial class MainWindow : Window
     {
@@ -27,6 +29,7 @@ namespace NGMasterPresenation
             this.mnuOpenStaging.Header = Properties.NGMasterPresentationRes.OpenStagingPackage_Menu;
             this.mnuImportStaging.Header = Properties.NGMasterPresentationRes.ImportStagingPackage_Menu;
             this.mnuDataFormatting.Header = Properties.NGMasterPresentationRes.DataFormattingLibrary_Menu;
+            this.mnuHelp.Header = Properties.NGMasterPresentationRes.Help_Menu;
             ApplicationManager.GetManager().MainWindowObject = this;
 
             this.ucTabController.CloseApplicationCalled += new MainTabController.CloseApplicationCalledDelegate(this.Close);
@@ -51,16 +54,37 @@ namespace NGMasterPresenation
         }
 
         /// <summary>
-        /// The window closes only when MainTabController agrees (it may ask to save open tabs).
+        /// The window closes only when MainTabController agrees (it may ask to save open tabs); a
+        /// restart asked for with the downloaded updates is done only then.
         /// </summary>
         private void Window_Closing(object sender, CancelEventArgs e)
         {
             if (!this.ucTabController.CloseApplication())
             {
                 e.Cancel = true;
+                ApplicationManager.GetManager().EndApplicationClose(false);
                 return;
             }
             this.ucTabController.ReleasePluginConfigListeners();
+            ApplicationManager.GetManager().EndApplicationClose(true);
+        }
+
+        /// <summary>
+        /// Hands the files to NGEvents, which opens each by its extension, once MainTabController has
+        /// loaded: its Loaded builds the data view, whose tab and help entry come first.
+        /// </summary>
+        public void OpenFilesWhenLoaded(string[] files)
+        {
+            RoutedEventHandler open = null;
+            open = delegate
+            {
+                this.ucTabController.Loaded -= open;
+                foreach (string file in files)
+                {
+                    NGEvents.GetManager().OpenFile(file);
+                }
+            };
+            this.ucTabController.Loaded += open;
         }
 
         private void TabController_FocusMainWindow()
@@ -74,7 +98,10 @@ namespace NGMasterPresenation
 
         private void TabController_ImportPluginFile(string filename)
         {
-            ApplicationManager.GetManager().ImportPluginFile(filename);
+            if (ApplicationManager.GetManager().ImportPluginFile(filename) != GlobalEnumerations.IOReturnCodes.SUCCESS)
+            {
+                MessageBox.Show(Properties.NGMasterPresentationRes.PluginValidationEr_Message);
+            }
         }
 
         /// <summary>
@@ -103,6 +130,14 @@ namespace NGMasterPresenation
         private void DataFormatting_Click(object sender, RoutedEventArgs e)
         {
             this.ucTabController.OpenDataFormattingLibrary();
+        }
+
+        /// <summary>
+        /// Help for the selected tab.
+        /// </summary>
+        private void Help_Click(object sender, RoutedEventArgs e)
+        {
+            this.ucTabController.HelpStartTab();
         }
         #endregion
     }

@@ -72,6 +72,7 @@ namespace NGMasterPresentation.Tests
 
                 Assert.Contains("*.pff", manager.Resources.GetSettingNode("/appconfig/settings/file/configuration/filter"));
                 Assert.Equal("10", manager.Resources.Preferences["RecentFilesCount"]);
+                Assert.Equal("false", manager.Resources.Preferences["AutoCheckForUpdates"]);
                 ScannerPlugIn plugin = Assert.Single(manager.GetPlugins());
                 Assert.True(plugin.IsAvailable && plugin.IsMDFSupported && plugin.IsFirmwareDownloadSupported);
                 Assert.Contains(plugin.Firmware, plugin.ScannerPlugInVersionList.Keys);
@@ -140,9 +141,18 @@ namespace NGMasterPresentation.Tests
                 int raised = 0;
                 EventHandler handler = delegate { Interlocked.Increment(ref raised); };
                 manager.FileCorruptionErrorRaised += handler;
+                // With no SynchronizationContext the event is raised on the watcher's thread.
+                SynchronizationContext context = SynchronizationContext.Current;
+                SynchronizationContext.SetSynchronizationContext(null);
                 try
                 {
                     manager.InitPluginConfigListerners();
+                    // A file rewritten whole within the writer's pause raises nothing.
+                    folder.Write("Data/plugins/GPI4600-2.1.0.xml", "<plugin model=");
+                    Thread.Sleep(100);
+                    folder.Write("Data/plugins/GPI4600-2.1.0.xml", Plugin("GPI4600", "Imager", "2.1.0", true));
+                    Assert.False(SpinWait.SpinUntil(() => raised > 0, 1500));
+
                     folder.Write("Data/plugins/GPI4600-2.1.0.xml", "<plugin model=");
                     Assert.True(SpinWait.SpinUntil(() => raised > 0, 5000));
 
@@ -160,6 +170,7 @@ namespace NGMasterPresentation.Tests
                 {
                     manager.ReleasePluginConfigListeners();
                     manager.FileCorruptionErrorRaised -= handler;
+                    SynchronizationContext.SetSynchronizationContext(context);
                 }
             }
         }
@@ -219,6 +230,11 @@ namespace NGMasterPresentation.Tests
                 }
                 Assert.Equal(GlobalEnumerations.ScannerObjectStates.CONFIG_NOT_FOUND,
                     manager.GetScanner(Path.Combine(folder.Path, "missing.pff"), true, true).State);
+                // Past its faults a configuration is read on, and the first fault is answered.
+                Scanner faulty = manager.GetScanner(folder.Write("faulty.pff", Config(parameters: "<parameter number='1' value='0x01'/>" +
+                    "<parameter number='1' value='0x00'/><parameter number='2' value='on'/><parameter number='834' value='0x01 0x00'/>")), true, true);
+                Assert.Equal(GlobalEnumerations.ScannerObjectStates.CORRUPTED, faulty.State);
+                Assert.Equal(new[] { "0x01", "on", "0x01 0x00" }, faulty.RawParameterDictionary.Values.Select(p => p.CurrentValue.Value));
                 Assert.Empty(manager.GetRecentFiles());
             }
         }
@@ -307,6 +323,8 @@ namespace NGMasterPresentation.Tests
                 SMSPackage package = new SMSPackage();
                 package.Name = "Rollout";
                 package.Rules.Add(new SMSRule { Model = "GPI4600", Firmware = "2.1.0", ConfigurationFile = "retail.pff" });
+                // The empty rule a new package starts with is not written.
+                package.Rules.Add(new SMSRule());
                 package.GlobalData.IsSaved = false;
                 string sms = Path.Combine(folder.Path, "rollout.sms");
                 string sfd = Path.Combine(folder.Path, "rollout.sfd");

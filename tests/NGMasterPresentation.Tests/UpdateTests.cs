@@ -72,6 +72,12 @@ namespace NGMasterPresentation.Tests
                 Assert.True(process.CanRestart);
                 Assert.Contains("2.2.0", File.ReadAllText(Path.Combine(Paths.UpdatesPath, "plugin", "GPI4600-2.2.0.xml")));
                 Assert.Contains("GPI4600 2.2.0  plugins/GPI4600-2.2.0.xml", File.ReadAllText(Path.Combine(Paths.UpdatesPath, "UpdateHistory.txt")));
+
+                // The restart waits for the program to close; a cancelled close leaves the downloads waiting.
+                ApplicationManager.GetManager().RestartForAppComponentUpgrade();
+                ApplicationManager.GetManager().EndApplicationClose(false);
+                ApplicationManager.GetManager().EndApplicationClose(true);
+                Assert.True(File.Exists(Path.Combine(Paths.UpdatesPath, "plugin", "GPI4600-2.2.0.xml")));
             }
         }
 
