@@ -13,6 +13,10 @@ namespace NGApplicationManager
     public class DSLManager
     {
         #region Local Variables
+        /// <summary>
+        /// How long Abort waits for a running discovery to end.
+        /// </summary>
+        private const int AbortWaitMs = 1000;
         private readonly object _Lock = new object();
         private List<RSMScanner> _DiscoveredScanners = new List<RSMScanner>();
         private bool _Busy;
@@ -68,20 +72,21 @@ namespace NGApplicationManager
         }
 
         /// <summary>
-        /// Aborts a running discovery. True when it has stopped; otherwise RaiseExitApp follows
-        /// once it stops, if the application is exiting.
+        /// Aborts a running discovery and waits up to AbortWaitMs for it to end. True when it has
+        /// ended; otherwise RaiseExitApp follows once it ends, if the application is exiting.
         /// </summary>
         public bool Abort(bool exitingApplication)
         {
             lock (this._Lock)
             {
-                if (!this._Busy)
+                if (this._Busy)
                 {
-                    return true;
+                    this._AbortRequested = true;
+                    // Discover pulses the lock when it ends.
+                    Monitor.Wait(this._Lock, AbortWaitMs);
                 }
-                this._AbortRequested = true;
-                this._Exiting = exitingApplication;
-                return false;
+                this._Exiting = this._Busy && exitingApplication;
+                return !this._Busy;
             }
         }
 
@@ -108,6 +113,7 @@ namespace NGApplicationManager
                     this._DiscoveredScanners = scanners ?? new List<RSMScanner>();
                 }
                 this._Busy = false;
+                Monitor.PulseAll(this._Lock);
             }
             if (!aborted && this.DiscoveryCompleted != null)
             {

@@ -94,7 +94,8 @@ namespace NGConfigTabContent
         }
 
         /// <summary>
-        /// Reads the configuration the connected scanner holds; false when it cannot be read.
+        /// Reads the configuration the connected scanner holds; false when it cannot be read. A
+        /// scanner that reports no configuration name keeps the name the tab was given.
         /// </summary>
         public bool LoadDOM(RSMScanner scanner)
         {
@@ -102,6 +103,10 @@ namespace NGConfigTabContent
             if (configuration == null)
             {
                 return false;
+            }
+            if (configuration.ConfigName.Trim() == string.Empty)
+            {
+                configuration.ConfigName = this.ConfigFileName;
             }
             this.ShowScanner(configuration);
             return true;

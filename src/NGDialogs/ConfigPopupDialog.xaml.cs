@@ -21,7 +21,7 @@ namespace NGDialogs
     /// IMPORT_STAT: folder -> raises OpenSelectedStatistics [full path, name without extension, ""] or OpenFolderBrowser.
     /// IMPORT_FLASHDRIVE: folder -> raises OpenSelectedFlashDr with the chosen scanner folder's .adc file, or BackSelectedFlashDr.
     /// LOAD, FIRMWARE_MULTIDEVICE: List of RSMScanner -> the chosen RSMScanner.
-    /// FIRMWARE_SINGLEDEVICE: scanner and plugin; downloads the plugin's firmware -> "UPDATE_ANOTHER", "UPDATE_ANOTHER_BT", "DSL" or null.
+    /// FIRMWARE_SINGLEDEVICE: scanner and plugin; downloads the scanner's newest plugin's firmware -> "UPDATE_ANOTHER", "UPDATE_ANOTHER_BT", "DSL" or null.
     /// SPCI: "" -> the SPCIScanner read from the serial port.
     /// FIND_SCANNER: FindScannerFlow; writes its configuration to a chosen compatible scanner -> "DSL" or null.
     /// APPLICATIONMETHODS: "" -> edits and saves the preferences.
@@ -163,12 +163,14 @@ namespace NGDialogs
         }
 
         /// <summary>
-        /// FIRMWARE_SINGLEDEVICE: shows the scanner's and the plugin's firmware and downloads the
-        /// plugin's firmware to the scanner; then offers what to do next.
+        /// FIRMWARE_SINGLEDEVICE: shows the scanner's firmware and that of its newest plugin
+        /// (LatestPlugIn; plugin is the one that serves it now) and downloads the newest firmware
+        /// to the scanner; then offers what to do next.
         /// </summary>
         public void SetDialogDisplayType(GlobalEnumerations.LoadDialogType type, RSMScanner scanner, ScannerPlugIn plugin)
         {
-            this.txtMessage.Text = string.Format(NGDialogsRes.FirmwareInfo, scanner.Model, scanner.SerialNumber, scanner.Firmware, plugin.Firmware);
+            string firmware = scanner.LatestPlugIn.Firmware;
+            this.txtMessage.Text = string.Format(NGDialogsRes.FirmwareInfo, scanner.Model, scanner.SerialNumber, scanner.Firmware, firmware);
             this.AddButton(NGDialogsRes.Download, delegate
             {
                 this.pnlButtons.Children.Clear();
@@ -177,7 +179,7 @@ namespace NGDialogs
                 this.AddButton(NGDialogsRes.FindScanners, delegate { this.Choose("DSL"); });
                 this.AddButton(NGDialogsRes.Close, delegate { this.Close(); });
                 this.RunInBackground(NGDialogsRes.Downloading, NGDialogsRes.DownloadDone, NGDialogsRes.DownloadFailed,
-                    delegate { return ApplicationManager.GetManager().RSMControl.DownloadFirmware(scanner, plugin.Firmware); });
+                    delegate { return ApplicationManager.GetManager().RSMControl.DownloadFirmware(scanner, firmware); });
             });
             this.AddButton(NGDialogsRes.Button_CANCEL, delegate { this.Close(); });
         }

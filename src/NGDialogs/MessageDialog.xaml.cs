@@ -25,10 +25,14 @@ namespace NGDialogs
         private ScannerPlugIn _BTPlugin;
         #endregion
 
+        /// <summary>
+        /// The message ends any wait the caller showed: no work runs while the user answers.
+        /// </summary>
         public MessageDialog()
         {
             this.InitializeComponent();
             this.Title = NGDialogsRes.Title;
+            Mouse.OverrideCursor = null;
         }
 
         #region Properties

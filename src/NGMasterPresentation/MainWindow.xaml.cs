@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using NGApplicationManager;
+using NGDiscoveredScannerListContent;
 using NGSolutionGlobals;
 
 namespace NGMasterPresenation
@@ -10,7 +11,8 @@ namespace NGMasterPresenation
     /// <summary>
     /// The main window: holds MainTabController, answers its events, offers the staging package and
     /// data formatting library commands that no Start tab action reaches and help for the selected
-    /// tab, and starts the update check.
+    /// tab, updates the firmware of the scanner chosen in the discovered-scanners tab, and starts the
+    /// update check.
     /// </summary>
     public partial class MainWindow : Window
     {
@@ -36,6 +38,7 @@ namespace NGMasterPresenation
             this.ucTabController.FocusMainWindow += new MainTabController.FocusMainWindowDelegate(this.TabController_FocusMainWindow);
             this.ucTabController.ImportPluginFile += new MainTabController.ImportPluginFileDelgate(this.TabController_ImportPluginFile);
             this.ucTabController.RestartUpdateCheck += new MainTabController.RestartUpdateCheckDelegate(this.TabController_RestartUpdateCheck);
+            this.AddHandler(DiscoveredScannerList.UpdateFirmwareRequestedEvent, new RoutedEventHandler(this.DiscoveredScannerList_UpdateFirmwareRequested));
 
             this.ucTabController.SetC4UBinder(ApplicationManager.GetManager().GetCheckForUpdatesInfo());
             // Updates downloaded before and not yet put in place wait for a restart.
@@ -110,6 +113,16 @@ namespace NGMasterPresenation
         private void TabController_RestartUpdateCheck()
         {
             this.ucTabController.StartCheckForUpdates(ApplicationManager.GetManager().GetCheckForUpdatesInfo());
+        }
+
+        /// <summary>
+        /// Updates the firmware of the scanner chosen in the discovered-scanners tab. A scanner that
+        /// no plugin serves goes with its unavailable LatestPlugIn, which UpdateFirmware refuses.
+        /// </summary>
+        private void DiscoveredScannerList_UpdateFirmwareRequested(object sender, RoutedEventArgs e)
+        {
+            RSMScanner scanner = (e.OriginalSource as DiscoveredScannerList).SelectedScanner;
+            this.ucTabController.UpdateFirmware(scanner, ApplicationManager.GetManager().GetSupportedPlugin(scanner) ?? scanner.LatestPlugIn);
         }
 
         private void NewStaging_Click(object sender, RoutedEventArgs e)

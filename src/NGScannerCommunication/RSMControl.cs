@@ -101,19 +101,23 @@ namespace NGScannerCommunication
         }
 
         /// <summary>
-        /// Takes the data a scanner has scanned since the last call.
+        /// Takes the data a scanner has scanned since the last call; the device is written back
+        /// only when there was data to take.
         /// </summary>
         public RSMStatus ReadScanData(RSMScanner scanner, out List<string> data)
         {
-            Device device;
-            RSMStatus status = this.Find(d => d.Id == scanner.Id, out device);
-            data = status == RSMStatus.OK ? new List<string>(device.ScanData) : null;
-            if (status == RSMStatus.OK)
+            lock (DeviceDriver.SyncRoot)
             {
-                device.ScanData.Clear();
-                this._Driver.Write(device);
+                Device device;
+                RSMStatus status = this.Find(d => d.Id == scanner.Id, out device);
+                data = status == RSMStatus.OK ? new List<string>(device.ScanData) : null;
+                if (status == RSMStatus.OK && data.Count > 0)
+                {
+                    device.ScanData.Clear();
+                    this._Driver.Write(device);
+                }
+                return status;
             }
-            return status;
         }
 
         /// <summary>
@@ -130,16 +134,19 @@ namespace NGScannerCommunication
         /// </summary>
         public RSMStatus PairBTScanner(out RSMScanner scanner)
         {
-            Device device;
-            RSMStatus status = this.Find(d => d.Interface == "BTUnpaired", out device);
-            scanner = null;
-            if (status == RSMStatus.OK)
+            lock (DeviceDriver.SyncRoot)
             {
-                device.Interface = "BTDirect";
-                this._Driver.Write(device);
-                scanner = this.ToRSMScanner(device);
+                Device device;
+                RSMStatus status = this.Find(d => d.Interface == "BTUnpaired", out device);
+                scanner = null;
+                if (status == RSMStatus.OK)
+                {
+                    device.Interface = "BTDirect";
+                    this._Driver.Write(device);
+                    scanner = this.ToRSMScanner(device);
+                }
+                return status;
             }
-            return status;
         }
 
         /// <summary>
@@ -169,18 +176,22 @@ namespace NGScannerCommunication
         }
 
         /// <summary>
-        /// Applies change to the device with the scanner's id and writes it back to the driver.
+        /// Applies change to the device with the scanner's id and writes it back to the driver,
+        /// holding the devices file for the whole change.
         /// </summary>
         private RSMStatus Change(int scannerId, Action<Device> change)
         {
-            Device device;
-            RSMStatus status = this.Find(d => d.Id == scannerId, out device);
-            if (status == RSMStatus.OK)
+            lock (DeviceDriver.SyncRoot)
             {
-                change(device);
-                this._Driver.Write(device);
+                Device device;
+                RSMStatus status = this.Find(d => d.Id == scannerId, out device);
+                if (status == RSMStatus.OK)
+                {
+                    change(device);
+                    this._Driver.Write(device);
+                }
+                return status;
             }
-            return status;
         }
 
         private RSMScanner ToRSMScanner(Device device)

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using System.Windows.Threading;
 using NGApplicationManager;
 using NGScannerCommunication;
@@ -54,7 +55,7 @@ namespace NGStatisticsView
         #region Methods
         /// <summary>
         /// Loads a statistics file (ApplicationManager.GetScannerStatistics):
-        /// [full path, name without extension, ""].
+        /// [full path, name without extension, ""]. This ends the wait the tab controller began.
         /// </summary>
         public void LoadDOM(List<string> fileInfo)
         {
@@ -62,22 +63,28 @@ namespace NGStatisticsView
             ApplicationManager.GetManager().GetScannerStatistics(fileInfo[0], ref sc);
             this.StatSC = sc;
             this.ShowStatistics();
+            Mouse.OverrideCursor = null;
         }
 
         /// <summary>
         /// Shows a connected scanner's statistics and holds the scanner for this view
         /// (ApplicationManager.SelectStatsViewScanner; the tab controller releases it). The scanner
-        /// is read again every two seconds until StopListner.
+        /// is read again every two seconds until StopListner. False, and nothing is shown, when
+        /// the scanner does not answer.
         /// </summary>
-        public void LoadDOM(RSMScanner scanner)
+        public bool LoadDOM(RSMScanner scanner)
         {
-            this.StatSC.Scanner = scanner;
+            if (ApplicationManager.GetManager().RSMControl.GetStatistics(scanner, this.StatSC) != RSMStatus.OK)
+            {
+                return false;
+            }
             ApplicationManager.GetManager().SelectStatsViewScanner(scanner);
-            this.UpdateStatScannerObject();
+            this.ShowStatistics();
             this.ListenTimer = new DispatcherTimer();
             this.ListenTimer.Interval = TimeSpan.FromSeconds(2);
             this.ListenTimer.Tick += delegate { this.UpdateStatScannerObject(); };
             this.ListenTimer.Start();
+            return true;
         }
 
         public void StopListner()

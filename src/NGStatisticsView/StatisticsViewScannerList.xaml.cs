@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using NGApplicationManager;
+using NGDialogs;
+using NGHelp;
 using NGSolutionGlobals;
 using NGStatisticsView.Properties;
 
@@ -35,9 +37,7 @@ namespace NGStatisticsView
             columns.Columns[1].Header = NGStatisticsViewRes.SerialNumber;
             columns.Columns[2].Header = NGStatisticsViewRes.Firmware;
 
-            List<RSMScanner> scanners;
-            ApplicationManager.GetManager().RSMControl.GetLocalScanners(out scanners);
-            this.lvScanners.ItemsSource = scanners;
+            this.FillScanners();
         }
         #endregion
 
@@ -55,6 +55,18 @@ namespace NGStatisticsView
         #endregion
 
         #region Methods
+        private void FillScanners()
+        {
+            List<RSMScanner> scanners;
+            ApplicationManager.GetManager().RSMControl.GetLocalScanners(out scanners);
+            this.lvScanners.ItemsSource = scanners;
+        }
+
+        /// <summary>
+        /// Opens the chosen scanner's statistics. A scanner that no longer answers gives the
+        /// NO_SCANNER_FOUND message and the list stays: Yes searches again, Print shows the USB OPOS
+        /// barcode and Help the main help, as the tab controller answers that message.
+        /// </summary>
         private void OpenButton_Click(object sender, RoutedEventArgs e)
         {
             RSMScanner scanner = this.lvScanners.SelectedItem as RSMScanner;
@@ -71,7 +83,29 @@ namespace NGStatisticsView
                     this.RefreshRecentFiles();
                 }
             };
-            view.LoadDOM(scanner);
+            if (!view.LoadDOM(scanner))
+            {
+                MessageDialog dialog = new MessageDialog();
+                dialog.SetMessageDialogType(GlobalEnumerations.MessageDialogType.NO_SCANNER_FOUND);
+                dialog.Owner = ApplicationManager.GetManager().MainWindowObject as Window;
+                dialog.ShowDialog();
+                if (dialog.ActionType == GlobalEnumerations.MessageActionType.YES)
+                {
+                    this.FillScanners();
+                }
+                else if (dialog.ActionType == GlobalEnumerations.MessageActionType.PRINT)
+                {
+                    ConfigPopupDialog printDialog = new ConfigPopupDialog();
+                    printDialog.Owner = dialog.Owner;
+                    printDialog.SetReportDialogDisplayType(GlobalEnumerations.LoadDialogType.DIALOGTYPE_PRINT_USB_OPOS, "");
+                    printDialog.ShowDialog();
+                }
+                else if (dialog.ActionType == GlobalEnumerations.MessageActionType.HELP)
+                {
+                    NGHelpProvider.ShowMainHelpAbout();
+                }
+                return;
+            }
             this.gridMasterView.Children.Add(view);
             this.pnlScanners.Visibility = Visibility.Collapsed;
             this.StatsScannerOpened = true;

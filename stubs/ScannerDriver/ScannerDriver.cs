@@ -80,6 +80,11 @@ namespace ScannerDriver
         /// </summary>
         private const int AnswerTimeMs = 25;
         private readonly string _DevicesFile;
+        /// <summary>
+        /// Held while the devices file is read or written. A caller that reads a device, changes
+        /// it and writes it back holds it for the whole change, so that no other change is lost.
+        /// </summary>
+        public static readonly object SyncRoot = new object();
         #endregion
 
         #region Methods
@@ -107,39 +112,42 @@ namespace ScannerDriver
         /// </summary>
         public List<Device> GetDevices()
         {
-            if (!File.Exists(this._DevicesFile))
+            lock (SyncRoot)
             {
-                return null;
+                if (!File.Exists(this._DevicesFile))
+                {
+                    return null;
+                }
+                List<Device> devices = new List<Device>();
+                foreach (XmlElement node in this.Load().SelectNodes("/devices/device"))
+                {
+                    Device device = new Device();
+                    int parentId;
+                    int.TryParse(node.GetAttribute("parent"), out parentId);
+                    device.Id = int.Parse(node.GetAttribute("id"));
+                    device.Interface = node.GetAttribute("interface");
+                    device.ParentId = parentId;
+                    device.Model = node.GetAttribute("model");
+                    device.SerialNumber = node.GetAttribute("serial");
+                    device.Firmware = node.GetAttribute("firmware");
+                    device.State = node.GetAttribute("state");
+                    device.ConfigName = node.GetAttribute("configname");
+                    foreach (XmlElement parameter in node.SelectNodes("parameter"))
+                    {
+                        device.Parameters[parameter.GetAttribute("number")] = parameter.GetAttribute("value");
+                    }
+                    foreach (XmlElement statistic in node.SelectNodes("statistic"))
+                    {
+                        device.Statistics[statistic.GetAttribute("name")] = statistic.GetAttribute("value");
+                    }
+                    foreach (XmlElement scan in node.SelectNodes("scan"))
+                    {
+                        device.ScanData.Add(scan.InnerText);
+                    }
+                    devices.Add(device);
+                }
+                return devices;
             }
-            List<Device> devices = new List<Device>();
-            foreach (XmlElement node in this.Load().SelectNodes("/devices/device"))
-            {
-                Device device = new Device();
-                int parentId;
-                int.TryParse(node.GetAttribute("parent"), out parentId);
-                device.Id = int.Parse(node.GetAttribute("id"));
-                device.Interface = node.GetAttribute("interface");
-                device.ParentId = parentId;
-                device.Model = node.GetAttribute("model");
-                device.SerialNumber = node.GetAttribute("serial");
-                device.Firmware = node.GetAttribute("firmware");
-                device.State = node.GetAttribute("state");
-                device.ConfigName = node.GetAttribute("configname");
-                foreach (XmlElement parameter in node.SelectNodes("parameter"))
-                {
-                    device.Parameters[parameter.GetAttribute("number")] = parameter.GetAttribute("value");
-                }
-                foreach (XmlElement statistic in node.SelectNodes("statistic"))
-                {
-                    device.Statistics[statistic.GetAttribute("name")] = statistic.GetAttribute("value");
-                }
-                foreach (XmlElement scan in node.SelectNodes("scan"))
-                {
-                    device.ScanData.Add(scan.InnerText);
-                }
-                devices.Add(device);
-            }
-            return devices;
         }
 
         /// <summary>
@@ -147,25 +155,28 @@ namespace ScannerDriver
         /// </summary>
         public void Write(Device device)
         {
-            XmlDocument document = this.Load();
-            XmlElement node = document.CreateElement("device");
-            node.SetAttribute("id", device.Id.ToString());
-            node.SetAttribute("interface", device.Interface);
-            node.SetAttribute("parent", device.ParentId.ToString());
-            node.SetAttribute("model", device.Model);
-            node.SetAttribute("serial", device.SerialNumber);
-            node.SetAttribute("firmware", device.Firmware);
-            node.SetAttribute("state", device.State);
-            node.SetAttribute("configname", device.ConfigName);
-            this.AddChildren(node, "parameter", "number", device.Parameters);
-            this.AddChildren(node, "statistic", "name", device.Statistics);
-            foreach (string data in device.ScanData)
+            lock (SyncRoot)
             {
-                node.AppendChild(document.CreateElement("scan")).InnerText = data;
+                XmlDocument document = this.Load();
+                XmlElement node = document.CreateElement("device");
+                node.SetAttribute("id", device.Id.ToString());
+                node.SetAttribute("interface", device.Interface);
+                node.SetAttribute("parent", device.ParentId.ToString());
+                node.SetAttribute("model", device.Model);
+                node.SetAttribute("serial", device.SerialNumber);
+                node.SetAttribute("firmware", device.Firmware);
+                node.SetAttribute("state", device.State);
+                node.SetAttribute("configname", device.ConfigName);
+                this.AddChildren(node, "parameter", "number", device.Parameters);
+                this.AddChildren(node, "statistic", "name", device.Statistics);
+                foreach (string data in device.ScanData)
+                {
+                    node.AppendChild(document.CreateElement("scan")).InnerText = data;
+                }
+                XmlNode old = document.SelectSingleNode("/devices/device[@id='" + device.Id + "']");
+                document.DocumentElement.ReplaceChild(node, old);
+                document.Save(this._DevicesFile);
             }
-            XmlNode old = document.SelectSingleNode("/devices/device[@id='" + device.Id + "']");
-            document.DocumentElement.ReplaceChild(node, old);
-            document.Save(this._DevicesFile);
         }
 
         private XmlDocument Load()

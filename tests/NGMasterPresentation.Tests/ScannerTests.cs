@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using NGApplicationManager;
 using NGScannerCommunication;
 using NGSolutionGlobals;
@@ -203,8 +204,28 @@ namespace NGMasterPresentation.Tests
                 List<string> data;
                 Assert.Equal(RSMStatus.OK, manager.RSMControl.ReadScanData(scanner, out data));
                 Assert.Equal(new[] { "A1", "B2" }, data);
+                string devices = Path.Combine(folder.Path, "User", "devices.xml");
+                File.SetLastWriteTimeUtc(devices, new DateTime(2000, 1, 1));
                 manager.RSMControl.ReadScanData(scanner, out data);
                 Assert.Empty(data);
+                Assert.Equal(new DateTime(2000, 1, 1), File.GetLastWriteTimeUtc(devices));
+
+                // Changes made from two threads at once are all kept.
+                Task naming = Task.Run(delegate
+                {
+                    for (int i = 0; i < 100; i++)
+                    {
+                        configuration.ConfigName = "Desk " + i;
+                        manager.RSMControl.SetConfiguration(scanner, configuration);
+                    }
+                });
+                for (int i = 0; i < 100; i++)
+                {
+                    manager.RSMControl.DownloadFirmware(scanner, "2.1." + i);
+                    Assert.Equal("2.1." + i, manager.GetScanner(scanner).Firmware);
+                }
+                naming.Wait();
+                Assert.Equal("Desk 99", manager.GetScanner(scanner).ConfigName);
             }
         }
 
@@ -228,7 +249,7 @@ namespace NGMasterPresentation.Tests
         }
 
         [Fact]
-        public void DiscoveryIsBusyUntilItEndsAndSignalsExitAfterAnAbort()
+        public void DiscoveryIsBusyUntilItEndsAndAnAbortWaitsForIt()
         {
             using (TestFolder folder = new TestFolder())
             using (ManualResetEventSlim completed = new ManualResetEventSlim())
@@ -251,6 +272,13 @@ namespace NGMasterPresentation.Tests
                     Assert.Empty(manager.DSL.DiscoveredScanners);
 
                     completed.Reset();
+                    manager.DSL.StartDiscovery();
+                    Assert.True(manager.DSL.Abort(false));
+                    Assert.False(manager.DSL.IsBusy());
+                    Assert.Empty(manager.DSL.DiscoveredScanners);
+
+                    // A discovery that outlasts the wait at exit signals the exit once it ends.
+                    folder.Write("User/devices.xml", "<devices>" + string.Concat(Enumerable.Range(1, 60).Select(id => Device(id, "USB"))) + "</devices>");
                     manager.DSL.StartDiscovery();
                     Assert.False(manager.DSL.Abort(true));
                     Assert.True(exited.Wait(5000));
