@@ -1389,8 +1389,8 @@ namespace NGMasterPresenation
             }
             else
             {
-                // When no flash drive is reported (null), stPath stays null and nothing is
-                // imported.
+                // With no flash drive, or several, the folder browser opens with no start
+                // drive.
                 string[] flashdrives = NGSolutionGlobals.NGCommonDialogs.getLogicalUsbDisks();
                 if (flashdrives != null)
                 {
