@@ -417,7 +417,10 @@ namespace NGApplicationManager
                     string number = element.GetAttribute("number");
                     if (scanner.RawParameterDictionary.ContainsKey(number))
                     {
-                        state = state == GlobalEnumerations.ScannerObjectStates.INITIALIZED ? GlobalEnumerations.ScannerObjectStates.CORRUPTED : state;
+                        if (state == GlobalEnumerations.ScannerObjectStates.INITIALIZED)
+                        {
+                            state = GlobalEnumerations.ScannerObjectStates.CORRUPTED;
+                        }
                         continue;
                     }
                     if (!HexBytes.IsMatch(element.GetAttribute("value")) && state == GlobalEnumerations.ScannerObjectStates.INITIALIZED)

@@ -121,7 +121,7 @@ namespace NGMasterPresenation
         /// </summary>
         private void DiscoveredScannerList_UpdateFirmwareRequested(object sender, RoutedEventArgs e)
         {
-            RSMScanner scanner = (e.OriginalSource as DiscoveredScannerList).SelectedScanner;
+            RSMScanner scanner = ((DiscoveredScannerList)e.OriginalSource).SelectedScanner;
             this.ucTabController.UpdateFirmware(scanner, ApplicationManager.GetManager().GetSupportedPlugin(scanner) ?? scanner.LatestPlugIn);
         }
 
