@@ -343,7 +343,8 @@ namespace NGMasterPresenation
             }
             catch (Exception ex)
             {
-
+                Mouse.OverrideCursor = Cursors.Arrow;
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -880,8 +881,8 @@ namespace NGMasterPresenation
         }
 
         /// <summary>
-        /// Removes the tab and its drop-down menu entry at the same index. Index 0, the Start tab,
-        /// and out-of-range indices are ignored. The help screen entry is not removed here.
+        /// Removes the tab, its drop-down menu entry and its help screen entry at the same index and
+        /// gives its slot back. Index 0, the Start tab, and out-of-range indices are ignored.
         /// </summary>
         private void RemoveTabItem(int index)
         {
@@ -890,6 +891,8 @@ namespace NGMasterPresenation
                 ucNGCustomTabControl.Items.RemoveAt(index);
                 TabMenuItemListView.Items.RemoveAt(index);
                 ucNGCustomTabControl.SelectedIndex = 0;
+                TabCount--;
+                NGHelpProvider.RemoveTabScreen(index);
             }
         }
         /// <summary>
@@ -2050,13 +2053,14 @@ namespace NGMasterPresenation
             catch (Exception e)
             {
                 Mouse.OverrideCursor = Cursors.Arrow;
+                ShowInvalidSMSError(packagename);
                 return null;
             }
         }
 
         /// <summary>
-        /// Same as the SMS check but without the parse-error case. An exception returns null
-        /// silently.
+        /// Same as the SMS check but without the parse-error case. A package that cannot be read
+        /// is shown as a load failure.
         /// </summary>
         private string IsValidStagingPackage(string packagename)
         {
@@ -2083,7 +2087,7 @@ namespace NGMasterPresenation
             }
             catch (Exception e)
             {
-
+                ShowInvalidSFDError(packagename);
                 return null;
             }
         }
@@ -2121,9 +2125,12 @@ namespace NGMasterPresenation
         /// </summary>
         private void BuildNewStatisticsTabFromFile(List<string> FileName)
         {
-            // An invalid file ends here and leaves TabCount raised.
+            // An invalid file ends here and gives the reserved tab slot back.
             if (IsValidStatsFile(FileName) == false)
+            {
+                TabCount--;
                 return;
+            }
 
             Mouse.OverrideCursor = Cursors.Wait;
             Guid myGUID = Guid.NewGuid();
@@ -2230,6 +2237,7 @@ namespace NGMasterPresenation
                 if (_PackageName == null)
                 {
                     Mouse.OverrideCursor = Cursors.Arrow;
+                    TabCount--;
                     return;
                 }
                 SMS = new SMSMasterView(NGApplicationManager.ApplicationManager.GetManager().GetSMSPackage(packagename, true));
@@ -2316,8 +2324,7 @@ namespace NGMasterPresenation
                 }
 
                 _ConfigurationName = scanner.ConfigName;
-                // This return does not give the reserved tab slot back.
-                if (_ConfigurationName == null) { return; }
+                if (_ConfigurationName == null) { TabCount--; return; }
 
                 ucTabStart.RefreshRecentFiles();
                 configTab.IsSaved = true;
@@ -2385,6 +2392,7 @@ namespace NGMasterPresenation
                 if (_PackageName == null)
                 {
                     Mouse.OverrideCursor = Cursors.Arrow;
+                    TabCount--;
                     return;
                 }
                 SFD = new SFDMasterView(NGApplicationManager.ApplicationManager.GetManager().GetSFDPackage(packagename, true));
