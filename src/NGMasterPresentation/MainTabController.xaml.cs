@@ -1243,10 +1243,10 @@ namespace NGMasterPresenation
         /// </summary>
         public bool IsDSLLoaded()
         {
-            return (ucNGCustomTabControl.Items.OfType<NGCustomCloseTabPage>().Any((@var) =>
+            return (ucNGCustomTabControl.Items.OfType<NGCustomCloseTabPage>().Any((tab) =>
                 {
-                    Grid contentGrid = (@var).Content as Grid;
-                    return contentGrid != null && ((Grid)contentGrid).Children[0].GetType().ToString().Equals("NGDiscoveredScannerListContent.DiscoveredScannerList");
+                    Grid contentGrid = tab.Content as Grid;
+                    return contentGrid != null && contentGrid.Children[0].GetType().ToString().Equals("NGDiscoveredScannerListContent.DiscoveredScannerList");
                 }));
         }
         /// <summary>
@@ -2782,9 +2782,8 @@ namespace NGMasterPresenation
                             {
                                 if (TempScannerList[0].LatestPlugIn.IsAvailable)
                                 {
-                                    ApplicationManager appManager = ApplicationManager.GetManager();
                                     NGSolutionGlobals.Scanner tempScnner = null;
-                                    tempScnner = appManager.GetScanner(TempScannerList[0]);
+                                    tempScnner = appMgr.GetScanner(TempScannerList[0]);
                                     if (tempScnner != null && IsMulticodeSupported(tempScnner))
                                     {
                                         if (appMgr.CompareFirmware(TempScannerList[0].Firmware, TempScannerList[0].LatestPlugIn.Firmware)
@@ -2876,12 +2875,12 @@ namespace NGMasterPresenation
                                 {
                                     Mouse.OverrideCursor = Cursors.Wait;
                                     RSMScanner TempScanner = ccDialog.ReturnDataObject as RSMScanner;     // just to be sure.
-                                    ScannerPlugIn pretendPlugin = appMgr.GetSupportedPlugin(TempScanner);
-                                    if (pretendPlugin != null && pretendPlugin.IsAvailable)
+                                    ScannerPlugIn supportedPlugin = appMgr.GetSupportedPlugin(TempScanner);
+                                    if (supportedPlugin != null && supportedPlugin.IsAvailable)
                                     {
                                         this.GetRSMScanner(TempScanner, TempScannerListBT);
                                     }
-                                    else if (pretendPlugin != null && pretendPlugin.Status == GlobalEnumerations.ScannerPluginStatuses.PLUGIN_NOT_PAIRED)
+                                    else if (supportedPlugin != null && supportedPlugin.Status == GlobalEnumerations.ScannerPluginStatuses.PLUGIN_NOT_PAIRED)
                                     {
                                         Mouse.OverrideCursor = Cursors.Arrow;
                                         this.ShowFirmwareDownloadNoPairedScannerError();
@@ -2889,9 +2888,8 @@ namespace NGMasterPresenation
                                     }
                                     else if (TempScanner != null && TempScanner.LatestPlugIn.IsAvailable)
                                     {
-                                        ApplicationManager appManager = ApplicationManager.GetManager();
                                         NGSolutionGlobals.Scanner tempScnner = null;
-                                        tempScnner = appManager.GetScanner(TempScanner);
+                                        tempScnner = appMgr.GetScanner(TempScanner);
                                         if (tempScnner != null && IsMulticodeSupported(tempScnner))
                                         {
                                             if (appMgr.CompareFirmware(TempScanner.Firmware, TempScanner.LatestPlugIn.Firmware)
@@ -3306,11 +3304,11 @@ namespace NGMasterPresenation
         /// <param name="Data"></param>
         private void RaiseNGActionRoutedEvent(GlobalEnumerations.GlobalActions GlobalAction, Object Data)
         {
-            NGGlobalActionsRoutedEventArgs ngLambda = new NGGlobalActionsRoutedEventArgs();
-            ngLambda.ConfigMenuAction = GlobalAction;
-            ngLambda.DataObject = Data;
-            ngLambda.RoutedEvent = NGGlobalActionsRoutedEvents.NGActionRoutedEvent;
-            this.RaiseEvent(ngLambda);
+            NGGlobalActionsRoutedEventArgs ngArgs = new NGGlobalActionsRoutedEventArgs();
+            ngArgs.ConfigMenuAction = GlobalAction;
+            ngArgs.DataObject = Data;
+            ngArgs.RoutedEvent = NGGlobalActionsRoutedEvents.NGActionRoutedEvent;
+            this.RaiseEvent(ngArgs);
 
         }
 
@@ -3373,9 +3371,9 @@ namespace NGMasterPresenation
                         if (TempScannerList.Count == 1)         // if there is a single scanner attached we can load that configuration directly , no user interaction required
                         {
                             Mouse.OverrideCursor = Cursors.Wait;
-                            ScannerPlugIn pretendPlugin = appMgr.GetSupportedPlugin(TempScannerList[0]);
+                            ScannerPlugIn supportedPlugin = appMgr.GetSupportedPlugin(TempScannerList[0]);
                             Mouse.OverrideCursor = Cursors.Arrow;
-                            if (pretendPlugin != null && pretendPlugin.IsAvailable)
+                            if (supportedPlugin != null && supportedPlugin.IsAvailable)
                             {
                                 ScannerEx TempScanner = new ScannerEx(TempScannerList[0].Id, TempScannerList[0].Model, "",
                                     "", TempScannerList[0].SerialNumber, "", TempScannerList[0].Firmware, false);          // taking a guess on the family since this is a StagingScanner
@@ -3407,7 +3405,7 @@ namespace NGMasterPresenation
                                             return;
                                         }
                                     }
-                                    UpdateFirmware(TempScannerList[0], pretendPlugin);
+                                    UpdateFirmware(TempScannerList[0], supportedPlugin);
                                 }
                                 else
                                 {
@@ -3416,18 +3414,18 @@ namespace NGMasterPresenation
                                 }
 
                             }
-                            else if (pretendPlugin != null && pretendPlugin.Status == GlobalEnumerations.ScannerPluginStatuses.PLUGIN_NOT_PAIRED)
+                            else if (supportedPlugin != null && supportedPlugin.Status == GlobalEnumerations.ScannerPluginStatuses.PLUGIN_NOT_PAIRED)
                             {
                                 ShowFirmwareDownloadNoPairedScannerError();
 
                             }
-                            else if (pretendPlugin != null && !pretendPlugin.IsFirmwareDownloadSupported)
+                            else if (supportedPlugin != null && !supportedPlugin.IsFirmwareDownloadSupported)
                             {
                                 ShowFirmwareDownloadNotSupportedError();
                                 UnpairDirectBTScanner(TempScannerList[0]);
 
                             }
-                            else if (pretendPlugin != null && !pretendPlugin.IsFirmwareDownloadSupported)
+                            else if (supportedPlugin != null && !supportedPlugin.IsFirmwareDownloadSupported)
                             {
                                 ShowFirmwareDownloadNotSupportedError();
                                 UnpairDirectBTScanner(TempScannerList[0]);
@@ -3474,9 +3472,9 @@ namespace NGMasterPresenation
                                 {
                                     RSMScanner TempScanner = ccDialog.ReturnDataObject as RSMScanner;     // just to be sure.
                                     Mouse.OverrideCursor = Cursors.Wait;
-                                    ScannerPlugIn pretendPlugin = appMgr.GetSupportedPlugin(TempScanner);
+                                    ScannerPlugIn supportedPlugin = appMgr.GetSupportedPlugin(TempScanner);
                                     Mouse.OverrideCursor = Cursors.Arrow;
-                                    if (pretendPlugin != null && pretendPlugin.IsAvailable)
+                                    if (supportedPlugin != null && supportedPlugin.IsAvailable)
                                     {
                                         if (TempScanner != null && TempScanner.LatestPlugIn.IsAvailable)
                                         {
@@ -3493,7 +3491,7 @@ namespace NGMasterPresenation
                                                     return;
                                                 }
                                             }
-                                            UpdateFirmware(TempScanner, pretendPlugin);
+                                            UpdateFirmware(TempScanner, supportedPlugin);
                                         }
                                         else
                                         {
@@ -3501,13 +3499,13 @@ namespace NGMasterPresenation
                                             return;
                                         }
                                     }
-                                    else if (pretendPlugin != null && pretendPlugin.Status == GlobalEnumerations.ScannerPluginStatuses.PLUGIN_NOT_PAIRED)
+                                    else if (supportedPlugin != null && supportedPlugin.Status == GlobalEnumerations.ScannerPluginStatuses.PLUGIN_NOT_PAIRED)
                                     {
                                         ShowFirmwareDownloadNoPairedScannerError();
                                         return;
 
                                     }
-                                    else if (pretendPlugin != null && !pretendPlugin.IsFirmwareDownloadSupported)
+                                    else if (supportedPlugin != null && !supportedPlugin.IsFirmwareDownloadSupported)
                                     {
                                         ShowFirmwareDownloadNotSupportedError();
                                         return;
@@ -3682,17 +3680,13 @@ namespace NGMasterPresenation
                 }
 
                 Mouse.OverrideCursor = Cursors.Wait;
-                ScannerPlugIn pretendPlugin = appMgr.GetSupportedPlugin(TempScannerList[0]);
+                ScannerPlugIn supportedPlugin = appMgr.GetSupportedPlugin(TempScannerList[0]);
                 Mouse.OverrideCursor = Cursors.Arrow;
-                if (pretendPlugin != null && pretendPlugin.IsAvailable)
+                if (supportedPlugin != null && supportedPlugin.IsAvailable)
                 {
-                    ScannerEx TempScanner = new ScannerEx(TempScannerList[0].Id, TempScannerList[0].Model, "",
-                        "", TempScannerList[0].SerialNumber, "", TempScannerList[0].Firmware, false);          // taking a guess on the family since this is a StagingScanner
-                    TempScanner.Scanner = TempScannerList[0];
-
                     if (TempScannerList[0].LatestPlugIn.IsAvailable)
                     {
-                        UpdateFirmware(TempScannerList[0], pretendPlugin);
+                        UpdateFirmware(TempScannerList[0], supportedPlugin);
                     }
                     else
                     {
@@ -3701,7 +3695,7 @@ namespace NGMasterPresenation
                     }
                 }
 
-                else if (pretendPlugin != null && !pretendPlugin.IsFirmwareDownloadSupported)
+                else if (supportedPlugin != null && !supportedPlugin.IsFirmwareDownloadSupported)
                 {
                     ShowFirmwareDownloadNotSupportedError();
                     UnpairDirectBTScanner(TempScannerList[0]);
@@ -3949,8 +3943,6 @@ namespace NGMasterPresenation
         private void CreateSelectionMenu(string caption)
         {
             ListViewItem item = new NGListViewItem(caption);
-            TextBlock txtBlock = new TextBlock();
-            txtBlock.Text = caption;
             item.Style = this.FindResource("TaMenuItemList") as Style;
             this.TabMenuItemListView.Items.Add(item);
         }
