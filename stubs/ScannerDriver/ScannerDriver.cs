@@ -1,5 +1,5 @@
 // Stand-in for the scanner driver and the scanners attached to this computer over USB, Bluetooth
-// and RS232, which these machines lack. It keeps the attached devices in an XML devices file and
+// and RS232, where none are at hand. It keeps the attached devices in an XML devices file and
 // writes every change back to it, so that what one call writes the next one reads. A missing
 // devices file is a driver that cannot be reached.
 using System.Collections.Generic;

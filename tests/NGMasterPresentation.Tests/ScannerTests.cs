@@ -45,7 +45,7 @@ namespace NGMasterPresentation.Tests
                 id, bus, parent, model, firmware, state, content);
         }
 
-        private static List<RSMScanner> List(ApplicationManager manager)
+        private static List<RSMScanner> ListScanners(ApplicationManager manager)
         {
             List<RSMScanner> scanners;
             Assert.Equal(RSMStatus.OK, manager.RSMControl.GetLocalScanners(out scanners));
@@ -54,7 +54,7 @@ namespace NGMasterPresentation.Tests
 
         private static RSMScanner Get(ApplicationManager manager, int id)
         {
-            return List(manager).Single(s => s.Id == id);
+            return ListScanners(manager).Single(s => s.Id == id);
         }
         #endregion
 
@@ -66,7 +66,7 @@ namespace NGMasterPresentation.Tests
                 ApplicationManager manager = Start(folder, Device(1, "USB"), Device(2, "BTMaster"), Device(3, "BTSlave", parent: 2),
                     Device(4, "BTDirect", "1.9.5"), Device(5, "BTUnpaired"), Device(6, "RS232"), Device(7, "USB", model: "LS2208"));
 
-                List<RSMScanner> scanners = List(manager);
+                List<RSMScanner> scanners = ListScanners(manager);
 
                 Assert.Equal(new[] { 1, 2, 3, 4, 7 }, scanners.Select(s => s.Id));
                 RSMScanner usb = scanners[0];
@@ -128,7 +128,7 @@ namespace NGMasterPresentation.Tests
                 Assert.Equal(RSMStatus.SCANNER_NOT_FOUND, manager.RSMControl.PairBTScanner(out paired));
 
                 manager.RSMControl.UnpairBTScanner(7);
-                Assert.DoesNotContain(List(manager), s => s.Id == 7);
+                Assert.DoesNotContain(ListScanners(manager), s => s.Id == 7);
                 Assert.Equal(RSMStatus.OK, manager.RSMControl.PairBTScanner(out paired));
             }
         }
